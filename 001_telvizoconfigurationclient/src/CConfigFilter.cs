@@ -33,6 +33,49 @@ namespace telvizo.configuration.client
 			
 		public static String[] COMPARETYPESReadText = new String[] {"is contained in", "is not contained in", "is greater than", "is lower than", "contains within range to", "is equal to", "is not equal to", "matches regex"};
 
+		// Operation types: the OPERATIONS codes, in OPERATIONSText order
+		public const int TypeAnd = (int)OPERATIONS.OP_AND;
+		public const int TypeOr = (int)OPERATIONS.OP_OR;
+		public const int TypeNot = (int)OPERATIONS.OP_NOT;
+		public const int TypeXor = (int)OPERATIONS.OP_XOR;
+		public const int TypeFilter = (int)OPERATIONS.OP_EVAL;
+		public const int TypeTrue = (int)OPERATIONS.OP_TRUE;
+		public const int TypeFalse = (int)OPERATIONS.OP_FALSE;
+
+		// Property types: the PROPERTYTYPES codes (PROPERTYTYPEStext index - 1)
+		public const int TypeExtNumber = (int)PROPERTYTYPES.PT_INT;
+		public const int TypeExtString = (int)PROPERTYTYPES.PT_STRING;
+		public const int TypeDateTime = (int)PROPERTYTYPES.PT_TIME;
+		public const int TypeExtBool = (int)PROPERTYTYPES.PT_ENUM_IUT;
+		public const int TypeFlexible = (int)PROPERTYTYPES.PT_STATUS;
+		public const int TypeString = (int)PROPERTYTYPES.PT_EXTPROP;
+		public const int TypeFile = (int)PROPERTYTYPES.PT_FILEEXISTS;
+		public const int TypeNumber = (int)PROPERTYTYPES.PT_EXTPROPINT;
+		public const int TypeIP = (int)PROPERTYTYPES.PT_EXTPROPIP;
+
+		// Value types: VALUETYPESText index - 1
+		public const int TypeCustomComboBox = 6;
+
+		// Compare operations: the COMPARETYPES codes, in COMPARETYPESText order
+		public const int EqualsOperation = (int)COMPARETYPES.CT_EQUAL;
+		public const int ContainsOperation = (int)COMPARETYPES.CT_EQUAL;
+		public const int NotEqualsOperation = (int)COMPARETYPES.CT_NOT_EQUAL;
+		public const int DoesNotContainOperation = (int)COMPARETYPES.CT_NOT_EQUAL;
+		public const int GreaterThanOperation = (int)COMPARETYPES.CT_GREATER;
+		public const int LessThanOperation = (int)COMPARETYPES.CT_LOWER;
+		public const int ContainsInRangeOperation = (int)COMPARETYPES.CT_RANGE_MATCH;
+		public const int IsEqualOperation = (int)COMPARETYPES.CT_IS_FULL_EQUAL;
+		public const int IsNotEqualOperation = (int)COMPARETYPES.CT_IS_NOT_FULL_EQUAL;
+		public const int MatchOperation = (int)COMPARETYPES.CT_REGEX;
+
+		// Time modes of date/time filters
+		public const int DefaultRecievedTimeMode = 0;
+		public const int DefaultDeviceReportedTimeMode = 1;
+		public const int LocalieRecievedTimeMode = 2;
+		public const int LocalieDeviceReportedTimeMode = 3;
+		public const int UtcRecievedTimeMode = 4;
+		public const int UtcDeviceReportedTimeMode = 5;
+
 		/// <summary>
 		/// My child filter list
 		/// </summary>

@@ -4,13 +4,6 @@ using Microsoft.Win32;
 
 namespace telvizo.configuration.client
 {
-    public enum LicenseKeyBannerKind
-    {
-        None,
-        NoLicenseData,
-        InvalidKey,
-        WrongVersion
-    }
 
     public abstract class CLicense
     {

@@ -156,7 +156,7 @@ namespace telvizo.monitorware.logzip
 			for(int i=0; i<aFilenames.Length; i++)
 			{
 				//construct a path+filename.zip
-				if(basepath[basepath.Length-1]!='\\') basepath=basepath + "\\";
+				if(basepath[basepath.Length-1]!=Path.DirectorySeparatorChar) basepath=basepath + Path.DirectorySeparatorChar;
 				string zipname=basepath+Path.GetFileNameWithoutExtension(aFilenames[i])+".zip";
 				//create a zipfile
 				zipfile = new ZipOutputStream(File.Create(zipname));
