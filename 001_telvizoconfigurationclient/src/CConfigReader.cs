@@ -1,0 +1,10 @@
+namespace telvizo.configuration.client
+{
+    public abstract class CConfigReader
+    {
+        public abstract bool LoadConfiguration();
+        public abstract bool SaveConfiguration();
+        public abstract bool LoadServiceDataValues(CConfigEntry myConfigEntry);
+        public virtual void CleanupStaleMultiPersistenceForReset(CConfigEntry myConfigEntry) { }
+    }
+}

@@ -1,0 +1,10 @@
+namespace telvizo.configuration.client
+{
+    public class CDebugEntry
+    {
+    }
+
+    public class CDebugFileReader
+    {
+    }
+}

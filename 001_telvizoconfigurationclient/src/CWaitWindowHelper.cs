@@ -1,0 +1,6 @@
+namespace telvizo.configuration.client
+{
+    public class CWaitWindowHelper
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace ConfigurationBaseForm
+{
+    public class CustomDataGridView : DataGridView
+    {
+    }
+}

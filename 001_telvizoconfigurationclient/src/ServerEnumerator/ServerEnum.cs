@@ -1,0 +1,6 @@
+namespace ServerEnumerator
+{
+    public struct NETRESOURCE
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace telvizo.configuration.client
+{
+    public enum SyslogPriorities
+    {
+    }
+
+    public enum SyslogFacilities
+    {
+    }
+}

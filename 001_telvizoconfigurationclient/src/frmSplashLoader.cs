@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace telvizo.configuration.client
+{
+    public class frmSplashLoader : Form
+    {
+    }
+}

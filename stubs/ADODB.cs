@@ -1,0 +1,6 @@
+namespace ADODB
+{
+    public class Connection
+    {
+    }
+}
