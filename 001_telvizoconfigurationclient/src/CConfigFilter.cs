@@ -596,7 +596,7 @@ namespace telvizo.configuration.client
 						break;
 				}
 
-				// A compare type with no case here, such as RANGE_MATCH, adds no operator text.
+				// Each of the eight compare codes has a case; the range match is IS_FULL_EQUAL.
 				switch (GetCompareOperation())
 				{
 					case (int) CConfigDefs.COMPARETYPES.EQUAL:

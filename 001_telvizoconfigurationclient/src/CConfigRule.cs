@@ -11,6 +11,14 @@ namespace telvizo.configuration.client
     [Serializable]
     public class CConfigRule
     {
+        /// <summary>
+        /// Process rule modes (date conditions): always, only after the install date, or from a
+        /// custom date on
+        /// </summary>
+        public const int ModeAlways = 0;
+        public const int ModeAfterInstall = 1;
+        public const int ModeCustomDate = 2;
+
         #region Variables
         private ArrayList m_aConfigActions;
         private CConfigFilter m_rootFilter;
@@ -212,8 +220,8 @@ namespace telvizo.configuration.client
             // A new rule starts with a root filter that combines its child filters with a logical
             // AND.
             m_rootFilter = new CConfigFilter();
-            m_rootFilter.SetOperationType((int)telvizo.utils.Filter.JSCRIPT_OPERATION_TYPE.JSCRIPT_LOGIC_AND);
-            m_rootFilter.SetPropertyType((int)telvizo.utils.Filter.JSCRIPT_PROPERTY_TYPE.JSCRIPT_FILTER);
+            m_rootFilter.SetOperationType(CConfigFilter.TypeAnd);
+            m_rootFilter.SetPropertyType((int)PROPERTYTYPES.PT_NOTNEEDED);
 
             // Setting the default values for the new filter properties
             m_nFilterVersion = 2;

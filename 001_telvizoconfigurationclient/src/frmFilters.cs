@@ -648,7 +648,7 @@ namespace telvizo.configuration.client
 		/// </summary>
 		private void cbPropertyValue_TextUpdate(object sender, System.EventArgs e)
 		{
-            if ((m_curFilter != null) && (m_curTreeNode != null) && (m_curFilter.GetPropertyName() != cbPropertyValue.Text) && (!m_bFilterEventsDisable))
+            if ((m_curFilter != null) && (m_curTreeNode != null) && (m_curFilter.GetPropertyValue() != cbPropertyValue.Text) && (!m_bFilterEventsDisable))
             {
                 switch (m_curFilter.GetPropertyType())
                 {
@@ -706,7 +706,7 @@ namespace telvizo.configuration.client
 		/// </summary>
 		private void cbPropertyValue_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-            if ((m_curFilter != null) && (m_curTreeNode != null) && (m_curFilter.GetPropertyName() != cbPropertyValue.Text) && (!m_bFilterEventsDisable))
+            if ((m_curFilter != null) && (m_curTreeNode != null) && (m_curFilter.GetPropertyValue() != cbPropertyValue.Text) && (!m_bFilterEventsDisable))
             {
                 String szCBValue = GetCustomcbPropertyValue();
                 if (szCBValue != null)
@@ -2721,7 +2721,7 @@ namespace telvizo.configuration.client
 
         private void mnuIUPortProbe_Click(object sender, System.EventArgs e)
         {
-            AddFilter(GetSelectedFilter(), CConfigFilter.TypeFilter, CConfigFilter.TypeExtBool, "IsPingProbe", "1");
+            AddFilter(GetSelectedFilter(), CConfigFilter.TypeFilter, CConfigFilter.TypeExtBool, "IsPortProbe", "1");
         }
 
         private void mnuIUNTServicesMonitor_Click(object sender, System.EventArgs e)
