@@ -77,7 +77,7 @@ namespace telvizo.configuration.client
         /// <summary>
         /// Used to log messages to the Windows Event Log
         /// </summary>
-        WriteEventLog = 1,
+        WriteEventLog = 1004,
         /// <summary>
         /// Destination for Windows NetSend
         /// </summary>
