@@ -625,7 +625,7 @@ namespace telvizo.configuration.client
 				szHeader += SyslogMonthNames[now.Month-1] + " ";
 
 			szHeader += now.Day.ToString() + " ";
-			szHeader += now.ToLongTimeString() + " ";
+			szHeader += now.ToString("HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + " ";
 			szHeader += txtSyslogSourceName.Text + " ";
 			szHeader += GetSyslogTag() + ": ";
 
