@@ -145,7 +145,7 @@ namespace telvizo.configuration.client
 
             bool wrongVersion;
             if (!TryEvaluatePrimaryProductKey(out wrongVersion))
-                return wrongVersion ? LicenseKeyBannerKind.WrongVersion : LicenseKeyBannerKind.InvalidKey;
+                return wrongVersion ? LicenseKeyBannerKind.KeyWrongVersion : LicenseKeyBannerKind.KeyInvalidOrNotForProduct;
 
             return LicenseKeyBannerKind.None;
         }

@@ -96,7 +96,7 @@ namespace telvizo.configuration.client
         /// </summary>
         static public void InitApplication()
         {
-            telvizo.utils.CTimeHelper.InitTimeShortcuts();
+            CTimeHelper.InitTimeShortcuts();
             LoadServicesValues();
         }
 
@@ -373,7 +373,7 @@ namespace telvizo.configuration.client
                 myConfiguration.ClearServicesAndRuleSets();
                 foreach (CConfigEntry entry in tempServices)
                     myConfiguration.GetConfigsServices().Add(entry);
-                foreach (CConfigEntry entry in tempRuleSets)
+                foreach (CConfigRuleSet entry in tempRuleSets)
                     myConfiguration.GetConfigsRuleSets().Add(entry);
 
                 return true;
@@ -430,7 +430,7 @@ namespace telvizo.configuration.client
                 myConfiguration.GetConfigsGeneral().Add(entry);
             foreach (CConfigEntry entry in tempServices2)
                 myConfiguration.GetConfigsServices().Add(entry);
-            foreach (CConfigEntry entry in tempRuleSets2)
+            foreach (CConfigRuleSet entry in tempRuleSets2)
                 myConfiguration.GetConfigsRuleSets().Add(entry);
 
             // General entries the file did not provide are filled in before the license and debug

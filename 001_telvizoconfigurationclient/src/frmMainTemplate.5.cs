@@ -172,6 +172,9 @@ namespace telvizo.configuration.client
                     break;
             }
         }
+        // Polling intervals after failed status queries, in milliseconds; the first is the normal one.
+        private static readonly int[] ServicePollBackoffIntervalsMs = { 1000, 2000, 5000, 10000, 30000 };
+
         private void ApplyServicePollBackoff()
         {
             // The index is clamped to the last entry, so once the end of the interval table is
@@ -632,9 +635,9 @@ namespace telvizo.configuration.client
             }
             catch (Exception ex)
             {
-                // This one message is expected when saving values that must be unique and is
-                // passed over silently; any other error is reported.
-                if (ex.Message != "ERROR_VALUE_NOT_UNIQUE")
+                // A value that must be unique, or a number the setting refuses, has already been
+                // reported by its check and is passed over silently; any other error is reported.
+                if (ex.Message != "ERROR_VALUE_NOT_UNIQUE" && ex.Message != "ERROR_INVALID_NUMBER")
                     CMisc.HandleException("tbConfigSave_Click LeftClick frmMain", ex);
             }
             finally

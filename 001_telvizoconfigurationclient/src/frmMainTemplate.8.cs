@@ -51,7 +51,7 @@ namespace telvizo.configuration.client {
                             }
                             // The configuration is marked changed only after a successful import;
                             // a failed import skips this line.
-                            SetConfigHasChanged(has_changed: true);
+                            SetConfigHasChanged(bNew: true);
                             // The progress display is stopped before the modal result box opens,
                             // so the two are not shown at the same time.
                             cWaitWindowHelper.AbortThread();
@@ -127,7 +127,7 @@ namespace telvizo.configuration.client {
                             {
                                 throw new Exception(CLanguage.GetStringFromRessource("szImportYamlfailed", "szImportYamlfailed", myResources));
                             }
-                            SetConfigHasChanged(has_changed: true);
+                            SetConfigHasChanged(bNew: true);
                             cWaitWindowHelper.AbortThread();
                             CMisc.MyMessageBox(this, CLanguage.GetStringFromRessource("szImportConfigTitle", "szImportConfigTitle", myResources), CLanguage.GetStringFromRessource("szImportConfigSuccess", "szImportConfigSuccess", myResources) + text, asStartupConfig: false, "", System.Windows.Forms.MessageBoxIcon.Asterisk, System.Windows.Forms.MessageBoxButtons.OK);
                         }
