@@ -196,6 +196,7 @@ namespace telvizo.configuration.client
 			if(myXmlNode.HasChildNodes)
 			{
 				foreach(XmlNode myNode in myXmlNode.ChildNodes)
+					if(myNode.NodeType == XmlNodeType.Element)	// the description text is no node
 					FillFromXMlIntoTree(myMibsHelper.szPreRenderedOID, myMibsHelper.szPreRenderedOIDAsString, myNode, myTreeNode.Nodes);
 			}
 		}

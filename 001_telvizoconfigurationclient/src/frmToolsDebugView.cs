@@ -107,6 +107,9 @@ namespace telvizo.configuration.client
         public frmToolsDebugView()
         {
             InitializeComponent();
+            // Mono lays an empty ToolStripTextBox out zero wide; its designed width keeps it usable
+            txtDebugFile.TextBox.MinimumSize = new Size(txtDebugFile.Width, 0);
+            txtMessageFilter.TextBox.MinimumSize = new Size(txtMessageFilter.Width, 0);
         }
 
         private void frmToolsDebugView_Load(object sender, EventArgs e)
@@ -162,7 +165,6 @@ namespace telvizo.configuration.client
 
             m_bsConfigObjects = new System.Windows.Forms.BindingSource();
             m_bsConfigObjects.DataSource = m_aConfigObjects;
-            m_bsConfigObjects.Sort = "DisplayLabel";
 
             cbShowFor.Items.Clear();
             cbShowFor.DataSource = m_bsConfigObjects;
@@ -935,6 +937,7 @@ namespace telvizo.configuration.client
 
                         // Refresh bindings
                         m_bsConfigObjects.ResetBindings(false);
+                        cbShowFor.SelectedIndex = m_bsConfigObjects.Position;    // Mono's combo loses its selection on a reset
                     }
                 }
             }
