@@ -299,7 +299,7 @@ namespace telvizo.configuration.client
                         CConfigEntry myConfigEntry = (CConfigEntry)myDataGridRow.Tag;
                         string szRowTag = (string)myDataGridRow.Cells["txt" + szSettingsBaseName].Value;
 
-                        PullConfigurationValues(htSettings, myConfigEntry);
+                        PullConfigurationValues(htSettings, myConfigEntry, szSettingsBaseName);
                     }
                     break;
                 default:
@@ -488,7 +488,7 @@ namespace telvizo.configuration.client
                             {
                                 CConfigEntry myConfigEntry = (CConfigEntry)myDataGridView.SelectedRows[0].Tag;
                                 if (myConfigEntry != null)
-                                    FillConfigurationValues(myConfigSettings, myConfigEntry);
+                                    FillConfigurationValues(myConfigSettings, myConfigEntry, szConfigBaseName);
                             }
                             else
                                 dgEvent_SelectionChanged(myDataGridView, null);

@@ -169,6 +169,7 @@ namespace telvizo.configuration.client
                 TextBox txtLastPos = (TextBox)((Button)sender).Tag;
                 SortedList ctlSortedList = (System.Collections.SortedList)txtLastPos.Tag;
                 CConfigSetting myConfigSetting = (CConfigSetting)ctlSortedList["configsettingref"];
+                ReloadLastRecord(txtLastPos, myConfigSetting);
             }
             catch (Exception ex)
             {
@@ -202,6 +203,7 @@ namespace telvizo.configuration.client
                 TextBox txtLastPos = (TextBox)((Button)sender).Tag;
                 SortedList ctlSortedList = (System.Collections.SortedList)txtLastPos.Tag;
                 CConfigSetting myConfigSetting = (CConfigSetting)ctlSortedList["configsettingref"];
+                ReloadLastRecord(txtLastPos, myConfigSetting);
             }
             catch (Exception ex)
             {

@@ -273,9 +273,12 @@ namespace telvizo.configuration.client
             }
             finally
             {
-                // Runs even after an exception, so the stored index always follows the grid's
-                // current cell. It is -1 when no cell is current.
-                if (myControlRef.Tag.GetType().ToString() == "System.Collections.SortedList")
+                // Runs even after an exception, so the stored index follows the grid's current
+                // cell. It is -1 when no cell is current. A pass with a current cell but no selected
+                // row (Mono clears the selection before it selects the new row) keeps the row that
+                // is being left, so the next pass still saves the controls into it.
+                if (myControlRef.Tag.GetType().ToString() == "System.Collections.SortedList"
+                    && (currentRowIndex == -1 || myControlRef.SelectedRows.Count > 0))
                 {
                     ((SortedList)myControlRef.Tag)["currentindex"] = currentRowIndex;
                 }
@@ -287,6 +290,12 @@ namespace telvizo.configuration.client
         {
             try
             {
+                // Values written while the grid is filled are no edits.
+                if (!this.m_bLoaded)
+                {
+                    return;
+                }
+
                 DataGridView myControlRef = (DataGridView)sender;
                 CConfigSetting myConfigSetting = null;
                 if (myControlRef.Tag.GetType().ToString() != "System.Collections.SortedList")

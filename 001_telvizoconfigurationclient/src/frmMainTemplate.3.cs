@@ -245,11 +245,11 @@ namespace telvizo.configuration.client
 				if(e.Effect == DragDropEffects.Move)
 				{
 					nDrag.Remove();
-					// Move reuses the dragged node. It is detached first, so when source and
-					// target share a parent, nodeIndex is the drop node's index taken before the
-					// detach. For the drop-on-rule-set and drop-on-category branches nodeIndex
-					// stays 0, so the node goes in as the first child.
-					parentNode.Nodes.Insert(nodeIndex, nDrag);
+					// Move reuses the dragged node. It is detached first and then goes in before
+					// the drop node, as the model inserts it, so the drop node's index is read
+					// after the detach. For the drop-on-rule-set and drop-on-category branches
+					// nodeIndex stays 0, so the node goes in as the first child.
+					parentNode.Nodes.Insert(dropNode.Parent == parentNode ? dropNode.Index : nodeIndex, nDrag);
 				} 
 				else if(e.Effect == DragDropEffects.Copy)
 				{
