@@ -169,7 +169,8 @@ namespace telvizo.configuration.client
 
                 foreach ( string szMainSubKey in szRootSubKeys ) 
                 {
-                    switch( szMainSubKey )
+                    // Key names compare without case, as the Windows registry does (Mono returns them in lower case).
+                    switch( Array.Find( new string[] { "General", "Services", "RuleSets" }, s => string.Equals( s, szMainSubKey, StringComparison.OrdinalIgnoreCase ) ) )
                     {
                         case "General":
                             RegistryKey myGeneralKey = myRootConfigKey.OpenSubKey( szMainSubKey );
@@ -179,7 +180,6 @@ namespace telvizo.configuration.client
                             // tested because it may be absent.
                             CConfigEntry myLicense = LoadValuesFromRegKey( myGeneralKey, (CConfigClass)m_myConfiguration.GetConfigDefs()[ "General.License" ] );
                             m_myConfiguration.GetConfigsGeneral().Add( myLicense );
-                            m_myConfiguration.SetLicenseVariables( myLicense );
 
                             CConfigEntry myGeneral = LoadValuesFromRegKey( myGeneralKey, (CConfigClass)m_myConfiguration.GetConfigDefs()[ "General.General" ] );
                             m_myConfiguration.GetConfigsGeneral().Add( myGeneral );
@@ -205,6 +205,9 @@ namespace telvizo.configuration.client
                             // raises the stored version by one.
                             m_nConfigVersion = GetRegistryIntValue( myGeneralKey, "nConfigVersion", 1 );
 
+                            // The licence check opens and closes this key itself, which on Mono empties
+                            // the values of every open handle to it, so it runs after the key is read.
+                            m_myConfiguration.SetLicenseVariables( myLicense );
                             break;
 
                         case "Services":
@@ -561,7 +564,8 @@ namespace telvizo.configuration.client
 
                 foreach ( string szMainSubKey in szRootSubKeys ) 
                 {
-                    switch( szMainSubKey )
+                    // Key names compare without case, as the Windows registry does (Mono returns them in lower case).
+                    switch( Array.Find( new string[] { "General", "Services", "RuleSets" }, s => string.Equals( s, szMainSubKey, StringComparison.OrdinalIgnoreCase ) ) )
                     {
                         case "General":
                             RegistryKey myGeneralKey = myRootConfigKey.CreateSubKey( szMainSubKey );

@@ -199,10 +199,8 @@ namespace telvizo.configuration.client
                     {
                         foreach (CConfigEntry myActualConfigEntry in m_myConfiguration.GetConfigsGeneral())
                         {
-                            // The settings table passed here comes from whichever class was looked
-                            // up last, either Permitted or QueueManager. It is not the class of
-                            // the entry being filled.
-                            ImportXmlAttributeSettings(childNode, myActualConfigEntry, myConfigClass.GetConfigSettings()
+                            // Each entry is matched against the settings of its own class.
+                            ImportXmlAttributeSettings(childNode, myActualConfigEntry, myActualConfigEntry.GetConfigClass().GetConfigSettings()
                                 , true);
                         }
                     }
@@ -245,6 +243,7 @@ namespace telvizo.configuration.client
 
                         myServiceEntry = new CConfigEntry(myConfigClass,
                             myConfigClass.GetConfigSettings());
+                        myServiceEntry.SetDisplayName(szServiceName);
 
                         // The name and type attributes are skipped because they identify the
                         // service rather than set it. Unknown attributes are logged as warnings.
@@ -263,9 +262,10 @@ namespace telvizo.configuration.client
             }
             catch (Exception ex)
             {
-                // Errors that start with ERROR_CONFIGSETTINGNOTFOUND are expected and not logged.
+                // Errors that start with ERROR_INVALIDCONFIGSETTINGID (a setting the definition
+                // lacks, from GetConfigSettingByID) are expected and not logged.
                 // Any exception still stops the loop, so later services are lost.
-                if(!ex.Message.StartsWith("ERROR_CONFIGSETTINGNOTFOUND"))
+                if(!ex.Message.StartsWith("ERROR_INVALIDCONFIGSETTINGID"))
                     telvizo.configuration.client.CDebugHelper.DebugOutput(ex);
             }
         }

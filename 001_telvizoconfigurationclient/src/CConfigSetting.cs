@@ -21,6 +21,34 @@ namespace telvizo.configuration.client
     protected string[] aDataValues;
     protected string szDataValuesExtension;
 
+    // Setting type codes, the values of clconf's ConfigSettingType that the setting classes set.
+    // Code 4 (Binary) is set by no setting class; the button type of CConfigEntry stands for it.
+    public const int CONFIGSETTINGTYPE_GROUP = (int)ConfigSettingType.Group;
+    public const int CONFIGSETTINGTYPE_STRING = (int)ConfigSettingType.String;
+    public const int CONFIGSETTINGTYPE_INT = (int)ConfigSettingType.Int;
+    public const int CONFIGSETTINGTYPE_BOOL = (int)ConfigSettingType.Bool;
+    public const int CONFIGSETTINGTYPE_BUTTON = (int)ConfigSettingType.Binary;
+    public const int CONFIGSETTINGTYPE_PORT = (int)ConfigSettingType.Port;
+    public const int CONFIGSETTINGTYPE_COMMENT = (int)ConfigSettingType.Comment;
+    public const int CONFIGSETTINGTYPE_MULTI = (int)ConfigSettingType.Multi;
+    public const int CONFIGSETTINGTYPE_ENUM = (int)ConfigSettingType.Enum;
+    public const int CONFIGSETTINGTYPE_INT64 = (int)ConfigSettingType.Int64;
+
+    // The same codes under the names of the legacy XML reader: an array is the binary value,
+    // a grouped multi is the enum setting (sub entries "name:part").
+    public enum ESettingType
+    {
+      GROUP = ConfigSettingType.Group,
+      STRING = ConfigSettingType.String,
+      INT = ConfigSettingType.Int,
+      BOOL = ConfigSettingType.Bool,
+      ARRAY = ConfigSettingType.Binary,
+      PORT = ConfigSettingType.Port,
+      MULTI = ConfigSettingType.Multi,
+      MULTIGROUPED = ConfigSettingType.Enum,
+      INT64 = ConfigSettingType.Int64
+    }
+
     /// <summary>
     /// Despite the field comment, this is a bool and cannot be null. True means the control for
     /// this setting is disabled.
@@ -425,5 +453,41 @@ namespace telvizo.configuration.client
     {
       szConfigEnableStringName = newVal;
     }
+  }
+
+  /// <summary>
+  /// Setting type codes (clconf's ConfigSettingType) under the names the registry reader and the
+  /// settings panel use: a select is stored like a port, a label like a comment, an IPv4 field is
+  /// the unused code 4.
+  /// </summary>
+  public static class ConfigSetting
+  {
+    public const int TYPE_GROUP = (int)ConfigSettingType.Group;
+    public const int TYPE_STRING = (int)ConfigSettingType.String;
+    public const int TYPE_INT = (int)ConfigSettingType.Int;
+    public const int TYPE_BOOL = (int)ConfigSettingType.Bool;
+    public const int TYPE_IP4 = (int)ConfigSettingType.Binary;
+    public const int TYPE_SELECT = (int)ConfigSettingType.Port;
+    public const int TYPE_LABEL = (int)ConfigSettingType.Comment;
+    public const int TYPE_MULTI = (int)ConfigSettingType.Multi;
+    public const int TYPE_ENUM = (int)ConfigSettingType.Enum;
+    public const int TYPE_INT64 = (int)ConfigSettingType.Int64;
+
+    public const int SETTING_STRING = (int)ConfigSettingType.String;
+    public const int SETTING_INT = (int)ConfigSettingType.Int;
+    public const int SETTING_BOOL = (int)ConfigSettingType.Bool;
+    public const int SETTING_PORT = (int)ConfigSettingType.Port;
+    public const int SETTING_INT64 = (int)ConfigSettingType.Int64;
+  }
+
+  /// <summary>
+  /// Setting type codes of the settings that hold nested entries; a "transcation" setting is the
+  /// enum setting, whose sub entries are keyed "name:part".
+  /// </summary>
+  public static class CConfigSettingType
+  {
+    public const int Group = (int)ConfigSettingType.Group;
+    public const int Multi = (int)ConfigSettingType.Multi;
+    public const int Transcation = (int)ConfigSettingType.Enum;
   }
 }
