@@ -13,6 +13,12 @@ namespace telvizo.configuration.client
     /// </summary>
     public abstract class CEventHelperBase
     {
+        // jobs of the worker thread (the form passes the same numbers as literals)
+        public const int JOB_NONE = 0;
+        public const int JOB_VIEW_LOG = 1;
+        public const int JOB_SEARCH = 2;
+        public const int JOB_SUMMARY = 3;
+
         protected int nJob;
 
         protected string szEventLogChannel;
@@ -238,7 +244,17 @@ namespace telvizo.configuration.client
 
         public void CreateThread()
         {
-            myThread = new Thread(new ThreadStart(this.HandleThread));
+            // Mono raises an interrupt that reaches the worker inside a finally block after that
+            // block, outside the worker loop's own catch: the loop then starts again (and ends at
+            // once when an abort was asked), as after an interrupt it caught.
+            myThread = new Thread(delegate ()
+            {
+                while (true)
+                {
+                    try { this.HandleThread(); return; }
+                    catch (ThreadInterruptedException) { }
+                }
+            });
 
             // Lowest priority keeps the event scan from starving the UI thread.
             myThread.Priority = ThreadPriority.Lowest;

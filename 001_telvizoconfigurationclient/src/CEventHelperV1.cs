@@ -287,9 +287,8 @@ namespace telvizo.configuration.client
 
                                 if (myEventCollection != null)
                                 {
-                                    // Walks from the newest entry down to index 1. Index 0 is
-                                    // never visited.
-                                    for (int i = myEventCollection.Count - 1; (!bAbortThread) && i > 0 && IsParentFormAlive(); i--)
+                                    // Walks from the newest entry down to the oldest (index 0).
+                                    for (int i = myEventCollection.Count - 1; (!bAbortThread) && i >= 0 && IsParentFormAlive(); i--)
                                     {
                                         myLogEntry = myEventCollection[i];
                                         if (myLogEntry != null)
@@ -328,7 +327,7 @@ namespace telvizo.configuration.client
                                 // Lists the entries with the same Source, InstanceId and EntryType
                                 // as myRelatedEntry. The index range and time cutoff work as in
                                 // the search job.
-                                for (int i = myEventCollection.Count - 1; (!bAbortThread) && i > 0 && IsParentFormAlive(); i--)
+                                for (int i = myEventCollection.Count - 1; (!bAbortThread) && i >= 0 && IsParentFormAlive(); i--)
                                 {
                                     myLogEntry = myEventCollection[i];
                                     if (myLogEntry != null)

@@ -892,6 +892,15 @@ namespace telvizo.configuration.client
                         // details show the selected row.
                         DGEvents_SelectionChanged(null, null);
                     }
+                    else
+                    {
+                        // Rows added one by one get their text only while displayed, and Mono
+                        // marks rows displayed when it paints them: the timer fills them after
+                        // that (also after a cancel), and the details show the selected row.
+                        GridTimer.Enabled = true;
+                        if (iJobCode != 0)
+                            DGEvents_SelectionChanged(null, null);
+                    }
 
                     ResetWorkingStatus();
                     Cursor = Cursors.Default;
