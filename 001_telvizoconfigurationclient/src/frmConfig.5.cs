@@ -1053,6 +1053,8 @@ namespace telvizo.configuration.client
             finally
             {
                 this.Enabled = true;
+                // Settings that the template's boxes enable are switched on now that the form is.
+                UpdateDependentControls();
                 
                 // The toolbar is marked as saved whether or not the template applied fully,
                 // because this runs in the finally block.

@@ -1181,7 +1181,8 @@ namespace telvizo.configuration.client
         {
             TextBox myTextBox = (TextBox)sender;
             CConfigSetting myConfigSetting = GetControlConfigSetting(myTextBox.Tag);
-            if (!m_bLoaded || myConfigSetting == null)
+            // A disabled box (e.g. the detail of a multi setting without a selected row) holds no value to check.
+            if (!m_bLoaded || myConfigSetting == null || !myTextBox.Enabled)
                 return;
             try
             {
