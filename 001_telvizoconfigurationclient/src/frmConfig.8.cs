@@ -489,40 +489,19 @@ namespace telvizo.configuration.client
         public void CreateFieldEventLogV1Files(XmlNode myXmlNode, CConfigSetting myConfigSetting, Hashtable myConfigList,
             Control myControlBase, ref int iMyHeightReturn, string szConfigPrepend)
         {
-            try
-            {
-                CreateMultiSettingGrid(myXmlNode, myConfigSetting, myControlBase, ref iMyHeightReturn);
-            }
-            catch (Exception ex)
-            {
-                CDebugHelper.DebugOutput(ex);
-            }
+            CreateFieldEventLogV1(myXmlNode, myConfigSetting, myConfigList, myControlBase, ref iMyHeightReturn, szConfigPrepend);
         }
 
         public void CreateFieldEventLogV2(XmlNode myXmlNode, CConfigSetting myConfigSetting, Hashtable myConfigList,
             Control myControlBase, ref int iMyHeightReturn, string szConfigPrepend)
         {
-            try
-            {
-                CreateMultiSettingGrid(myXmlNode, myConfigSetting, myControlBase, ref iMyHeightReturn);
-            }
-            catch (Exception ex)
-            {
-                CDebugHelper.DebugOutput(ex);
-            }
+            CreateFieldEventLogV1(myXmlNode, myConfigSetting, myConfigList, myControlBase, ref iMyHeightReturn, szConfigPrepend);
         }
 
         public void CreateConfigFieldFileItems(XmlNode myXmlNode, CConfigSetting myConfigSetting, Hashtable myConfigList,
             Control myControlBase, ref int iMyHeightReturn, string szConfigPrepend)
         {
-            try
-            {
-                CreateMultiSettingGrid(myXmlNode, myConfigSetting, myControlBase, ref iMyHeightReturn);
-            }
-            catch (Exception ex)
-            {
-                CDebugHelper.DebugOutput(ex);
-            }
+            CreateFieldEventLogV1(myXmlNode, myConfigSetting, myConfigList, myControlBase, ref iMyHeightReturn, szConfigPrepend);
         }
 
         /// <summary>
