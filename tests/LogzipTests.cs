@@ -7,6 +7,7 @@ using Xunit;
 
 namespace tests
 {
+    [Collection("client")]
     public class LogzipTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "logzip" + Guid.NewGuid().ToString("n"));

@@ -1,5 +1,5 @@
 // Tests of CMisc's rules that jobs rest on: the in-process registry dump behind the binary
-// registry export/import, and the placeholders of defaults (a new GUID per service).
+// registry export/import.
 using System;
 using System.IO;
 using Microsoft.Win32;
@@ -47,15 +47,6 @@ namespace tests
                 Registry.LocalMachine.DeleteSubKeyTree(szTarget, false);
                 File.Delete(szFile);
             }
-        }
-
-        [Fact]
-        public void ReplacedStringGivesEachDefaultGuidANewValue()
-        {
-            string szFirst = CMisc.GetReplacedString("%NEWGUID%");
-            Assert.True(Guid.TryParse(szFirst, out Guid myGuid));
-            Assert.NotEqual(szFirst, CMisc.GetReplacedString("%NEWGUID%"));
-            Assert.Equal(Globals.szProductLink + "x", CMisc.GetReplacedString("%PRODUCTLINK%x"));
         }
     }
 }

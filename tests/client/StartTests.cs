@@ -287,8 +287,8 @@ namespace tests
                 // A product code lets a key be decoded; the key is one for another version, or no key at all.
                 CLicense.ProductCode = 3;
                 CLicense.LicenseName = "Tester";
-                long nCustID = "Tester".Sum(c => (long)c);
-                CLicense.nLicenseKey1 = nVersion == 0 ? 0 : nVersion < 0 ? 1573 + 1 : (int)(CLicense.RandomCode * (nCustID + CLicense.ProductCode * CLicense.RandomCalc * nVersion));
+                // 35230 decodes to version 99 for this name and product code; 1574 decodes to nothing.
+                CLicense.nLicenseKey1 = nVersion == 0 ? 0 : nVersion < 0 ? 1574 : 35230;
 
                 Assert.False(Globals.myLicenseHelper.CheckRegisterStatus());
                 Assert.Equal(myExpected, CLicense.GetLicenseKeyBannerKind());

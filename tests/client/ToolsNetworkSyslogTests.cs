@@ -217,6 +217,7 @@ namespace tests
                     F<ComboBox>(myForm, "cbProtocolType").SelectedIndex = 1;
                     F<TextBox>(myForm, "txtSyslogPort").Text = ((IPEndPoint)myTcp.LocalEndpoint).Port.ToString();
                     F<Button>(myForm, "cmdSend").PerformClick();
+                    Assert.True(myTcp.Pending());
                     using (TcpClient myPeer = myTcp.AcceptTcpClient())
                     {
                         string[] aLines = ReadLines(myPeer.GetStream());
@@ -252,6 +253,7 @@ namespace tests
                     aLines = ReadLines(mySsl);
                 }
             });
+            myServer.IsBackground = true;
             myServer.Start();
             using (frmToolsSendSyslog myForm = new frmToolsSendSyslog())
             {
@@ -346,6 +348,7 @@ namespace tests
                     myStream.Write(aPart2, 0, aPart2.Length);
                 }
             });
+            myServer.IsBackground = true;
             myServer.Start();
 
             List<string> aTexts = new List<string>();
