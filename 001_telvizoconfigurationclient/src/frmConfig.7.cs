@@ -390,6 +390,9 @@ namespace telvizo.configuration.client
 
         private void dgData_UserDeletedRow(object sender, DataGridViewRowEventArgs e)
         {
+            // Mono raises this for the rows that Rows.Clear removes while the grid is filled.
+            if (!this.m_bLoaded)
+                return;
             DataGridView myControlRef = (DataGridView)sender;
             CConfigSetting myConfigSetting = null;
             if (myControlRef.Tag.GetType().ToString() != "System.Collections.SortedList")

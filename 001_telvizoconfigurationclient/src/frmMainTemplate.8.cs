@@ -180,6 +180,7 @@ namespace telvizo.configuration.client {
                             {
                                 throw new Exception(CLanguage.GetStringFromRessource("szImportXMLfailed", "szImportXMLfailed", myResources));
                             }
+                            SetConfigHasChanged(bNew: true);
                             cWaitWindowHelper.AbortThread();
                             CMisc.MyMessageBox(this, CLanguage.GetStringFromRessource("szImportConfigTitle", "szImportConfigTitle", myResources), CLanguage.GetStringFromRessource("szImportConfigSuccess", "szImportConfigSuccess", myResources) + name, asStartupConfig: false, "", System.Windows.Forms.MessageBoxIcon.Asterisk, System.Windows.Forms.MessageBoxButtons.OK);
                         }

@@ -165,6 +165,14 @@ namespace tests
                 Assert.Equal(1514, mySyslog.GetConfigurationValueInt("nListenPort"));
                 Assert.True(mySyslog.GetConfigurationValueBool("nUseSSL"));
 
+                // Reset refills the TLS tab's grid, which then has a current cell: that is no edit.
+                DialogAnswerer.AllControls(myPanel).OfType<TabControl>().First().SelectedIndex = 1;
+                Application.DoEvents();
+                txtPort.Text = "1515";
+                Tool(myMain, "tbConfigReset").PerformClick();
+                Assert.Equal("1514", txtPort.Text);
+                Assert.False(Tool(myMain, "tbConfigSave").Enabled);
+
                 Tool(myMain, "tbConfigDefault").PerformClick();
                 CConfigEntry myReset = (CConfigEntry)Globals.myConfiguration.GetConfigsServices()[0];
                 Assert.Equal(514, myReset.GetConfigurationValueInt("nListenPort"));

@@ -397,6 +397,34 @@ namespace tests
         }
 
         [Fact]
+        public void LegacyXmlImportFromTheFileMenuMarksTheConfigurationChanged()
+        {
+            File.WriteAllText(PathOf("menu.xml"), "<?xml version=\"1.0\"?><Configuration><General><Debug DebugFileName=\"m.log\"/></General>"
+                + "<Services><Service name=\"Menu\" type=\"1\" ListenPort=\"1514\"/></Services></Configuration>");
+            frmMainTemplate myMain = m_Start.Start();
+            using (Timer myTimer = new Timer { Interval = 150 })
+            {
+                // Types the file into the open dialog and opens it, then answers the result box.
+                myTimer.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                    {
+                        Control[] aControls = DialogAnswerer.AllControls(f).ToArray();
+                        Button btnOpen = aControls.OfType<Button>().FirstOrDefault(b => b.Text == "Open");
+                        if (btnOpen == null) { ((Button)f.Controls.Find("btnOK", true)[0]).PerformClick(); continue; }
+                        aControls.OfType<ComboBox>().First(c => c.Text == "").Text = PathOf("menu.xml");
+                        btnOpen.PerformClick();
+                    }
+                };
+                myTimer.Start();
+                typeof(frmMainTemplate).GetMethod("telvizoXMLFormatLegacyToolStripMenuItem_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(myMain, new object[] { null, EventArgs.Empty });
+            }
+            Assert.Equal("Menu", ((CConfigEntry)Globals.myConfiguration.GetConfigsServices()[0]).GetDisplayName());
+            Assert.True(Globals.myConfiguration.GetConfigHasChanged());
+        }
+
+        [Fact]
         public void AccessModeFileKeepsTheConfigurationInACfgOrYamlFile()
         {
             foreach (string szName in new[] { "live.cfg", "live.yml" })
