@@ -101,8 +101,7 @@ namespace telvizo.configuration.client
         /// Shows a message box. Yes is returned as OK (callers test for OK), every other answer as
         /// it is; closing the box gives Cancel. With asStartupConfig and a setting name the box
         /// offers "Do not ask again": checked, the client setting leaves the value it asks under
-        /// (0 becomes 1, anything else 0) and the settings are saved. The "more" element is a link
-        /// or a button labelled szMoreText that opens szMoreLink.
+        /// (0 becomes 1, anything else 0) and the settings are saved.
         /// </summary>
         public static DialogResult MyMessageBox(Form myOwner, string szTitle, string szText, bool asStartupConfig, string szSettingName, MessageBoxIcon myIcon,
             MoreModes myMoreMode, string szMoreText, string szMoreLink, MessageBoxButtons myButtons, int nWidth, int nHeight)
@@ -128,9 +127,6 @@ namespace telvizo.configuration.client
                     case MessageBoxButtons.OK: myResults.Add(DialogResult.OK); break;
                     case MessageBoxButtons.OKCancel: myResults.AddRange(new[] { DialogResult.OK, DialogResult.Cancel }); break;
                     case MessageBoxButtons.YesNo: myResults.AddRange(new[] { DialogResult.Yes, DialogResult.No }); break;
-                    case MessageBoxButtons.YesNoCancel: myResults.AddRange(new[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel }); break;
-                    case MessageBoxButtons.RetryCancel: myResults.AddRange(new[] { DialogResult.Retry, DialogResult.Cancel }); break;
-                    case MessageBoxButtons.AbortRetryIgnore: myResults.AddRange(new[] { DialogResult.Abort, DialogResult.Retry, DialogResult.Ignore }); break;
                 }
                 for (int i = myResults.Count - 1; i >= 0; i--)
                 {
@@ -148,26 +144,6 @@ namespace telvizo.configuration.client
                 {
                     chkDontAsk = new CheckBox { Text = CLanguage.GetStringFromRessource("szDontAskAgain", "Do not ask again", myRes), AutoSize = true, Location = new Point(12, 11) };
                     pnlButtons.Controls.Add(chkDontAsk);
-                }
-
-                if (myMoreMode != MoreModes.None && !string.IsNullOrEmpty(szMoreText))
-                {
-                    Control myMore;
-                    if (myMoreMode == MoreModes.Link)
-                    {
-                        LinkLabel lnkMore = new LinkLabel { Text = szMoreText, AutoSize = true };
-                        lnkMore.Links[0].LinkData = szMoreLink;
-                        lnkMore.LinkClicked += delegate (object sender, LinkLabelLinkClickedEventArgs e) { HandleLinkLableClick(sender, e, lnkMore); };
-                        myMore = lnkMore;
-                    }
-                    else
-                    {
-                        Button btnMore = new Button { Text = szMoreText, AutoSize = true };
-                        btnMore.Click += delegate { OpenLink(szMoreLink); };
-                        myMore = btnMore;
-                    }
-                    myMore.Location = new Point(chkDontAsk != null ? chkDontAsk.Right + 12 : 12, 11);
-                    pnlButtons.Controls.Add(myMore);
                 }
 
                 PictureBox picIcon = null;
@@ -223,11 +199,6 @@ namespace telvizo.configuration.client
             string szTarget = (e.Link != null && e.Link.LinkData != null) ? e.Link.LinkData.ToString() : myLinkLabel.Text;
             if (e.Link != null)
                 e.Link.Visited = true;
-            OpenLink(szTarget);
-        }
-
-        private static void OpenLink(string szTarget)
-        {
             try
             {
                 if (!string.IsNullOrEmpty(szTarget))
@@ -235,7 +206,7 @@ namespace telvizo.configuration.client
             }
             catch (Exception ex)
             {
-                HandleException("OpenLink " + szTarget, ex);
+                HandleException("HandleLinkLableClick " + szTarget, ex);
             }
         }
 

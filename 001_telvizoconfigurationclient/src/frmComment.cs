@@ -19,8 +19,6 @@ namespace telvizo.configuration.client
         private CConfigClass m_myConfigClass;
         private System.ComponentModel.IContainer components = null;
         private object m_myConfigObject;
-        // True while InitFormControls loads the text, which is no edit.
-        private bool m_bLoading = false;
 
         public frmComment()
         {
@@ -59,7 +57,6 @@ namespace telvizo.configuration.client
 
         public void InitFormControls()
         {
-            m_bLoading = true;
             try
             {
                 // Matches the exact runtime type name, so derived types and renamed classes fall
@@ -93,10 +90,6 @@ namespace telvizo.configuration.client
                 // Errors are reported here and not rethrown, so the caller continues as if loading
                 // had succeeded.
                 CMisc.HandleException("InitFormControls frmComments", ex);
-            }
-            finally
-            {
-                m_bLoading = false;
             }
 
             return;
@@ -147,8 +140,7 @@ namespace telvizo.configuration.client
         private void txtComments_TextChanged(object sender, EventArgs e)
         {
             // Raised on every change to the text. Globals.myMainForm must already be set.
-            if (!m_bLoading)
-                Globals.myMainForm.SetToolBarSaved(true);
+            Globals.myMainForm.SetToolBarSaved(true);
         }
 
         protected override void Dispose(bool disposing)
