@@ -15,30 +15,6 @@ using Xunit;
 
 namespace tests
 {
-    /// <summary>Answers every modal window a job opens with Yes, else OK (records title and text).</summary>
-    internal sealed class Answerer : IDisposable
-    {
-        private readonly Timer m_Timer = new Timer { Interval = 150 };
-        public readonly System.Collections.Generic.List<string> Seen = new System.Collections.Generic.List<string>();
-
-        public Answerer()
-        {
-            m_Timer.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
-                {
-                    Seen.Add(f.Text + "|" + string.Join("|", DialogAnswerer.AllControls(f).Select(c => c.Text)));
-                    Control[] aButtons = f.Controls.Find("btnYes", true).Concat(f.Controls.Find("btnOK", true)).ToArray();
-                    if (aButtons.Length > 0) ((Button)aButtons[0]).PerformClick();
-                    else f.Close();
-                }
-            };
-            m_Timer.Start();
-        }
-
-        public void Dispose() { m_Timer.Dispose(); }
-    }
-
     [Collection("client")]
     public class ConfigPanelTests
     {
@@ -108,7 +84,7 @@ namespace tests
         public void GeneralPanelShowsTheStoredValuesSavesEditsAndResets()
         {
             using (ClientStart myStart = new ClientStart())
-            using (new Answerer())
+            using (new DialogAnswerer("btnYes|btnOK"))
             {
                 frmMainTemplate myMain = myStart.Start();
                 CConfigEntry myDebug = Globals.myConfiguration.FindConfigGeneral("General.Debug");
@@ -139,7 +115,7 @@ namespace tests
         public void ServicePanelRefusesOutOfRangeRestoresDefaultsAndTiesSettingsToTheirCheckbox()
         {
             using (ClientStart myStart = new ClientStart())
-            using (Answerer myAnswer = new Answerer())
+            using (DialogAnswerer myAnswer = new DialogAnswerer("btnYes|btnOK"))
             {
                 frmMainTemplate myMain = myStart.Start();
                 CConfigEntry mySyslog = AddService(myMain, "SyslogListener");
@@ -184,7 +160,7 @@ namespace tests
         public void EventLogPanelKeepsEachChannelsValuesAndReloadsOrResetsTheLastRecord()
         {
             using (ClientStart myStart = new ClientStart())
-            using (new Answerer())
+            using (new DialogAnswerer("btnYes|btnOK"))
             {
                 frmMainTemplate myMain = myStart.Start();
                 CConfigEntry myEvt = AddService(myMain, "EventMonitorV1");
@@ -224,7 +200,7 @@ namespace tests
         public void LicencePanelVerifiesTheTypedKeyWithoutStoringItAndCopiesItsText()
         {
             using (ClientStart myStart = new ClientStart())
-            using (Answerer myAnswer = new Answerer())
+            using (DialogAnswerer myAnswer = new DialogAnswerer("btnYes|btnOK"))
             {
                 frmMainTemplate myMain = myStart.Start();
                 frmConfig myPanel = Open(myMain, Globals.myConfiguration.FindConfigGeneral("General.License"));
@@ -246,7 +222,7 @@ namespace tests
         public void TreeEditsServicesRuleSetsRulesAndActions()
         {
             using (ClientStart myStart = new ClientStart())
-            using (Answerer myAnswer = new Answerer())
+            using (DialogAnswerer myAnswer = new DialogAnswerer("btnYes|btnOK"))
             {
                 frmMainTemplate myMain = myStart.Start();
                 CConfiguration myConfig = Globals.myConfiguration;
@@ -323,7 +299,7 @@ namespace tests
         public void CommentsOfServicesRuleSetsAndRulesAreSavedFromTheCommentPanel()
         {
             using (ClientStart myStart = new ClientStart())
-            using (new Answerer())
+            using (new DialogAnswerer("btnYes|btnOK"))
             {
                 frmMainTemplate myMain = myStart.Start();
                 CConfigEntry myService = AddService(myMain, "SyslogListener");
@@ -352,7 +328,7 @@ namespace tests
         {
             string szFile = Path.Combine(Path.GetTempPath(), "h4options" + Guid.NewGuid().ToString("N") + ".yaml");
             using (ClientStart myStart = new ClientStart())
-            using (Answerer myAnswer = new Answerer())
+            using (DialogAnswerer myAnswer = new DialogAnswerer("btnYes|btnOK"))
             {
                 try
                 {
@@ -444,7 +420,7 @@ namespace tests
         public void FillShowsAndPullStoresEverySettingType()
         {
             using (ClientStart myStart = new ClientStart())
-            using (new Answerer())
+            using (new DialogAnswerer("btnYes|btnOK"))
             {
                 frmMainTemplate myMain = myStart.Start();
                 CConfigEntry myEntry = TestEntry(TestClass());
@@ -512,7 +488,7 @@ namespace tests
         public void NumberFieldsTakeDigitsOnlyAndRefuseValuesOutsideTheirRange()
         {
             using (ClientStart myStart = new ClientStart())
-            using (Answerer myAnswer = new Answerer())
+            using (DialogAnswerer myAnswer = new DialogAnswerer("btnYes|btnOK"))
             {
                 frmMainTemplate myMain = myStart.Start();
                 CConfigEntry myEntry = TestEntry(TestClass());
@@ -543,7 +519,7 @@ namespace tests
         public void AUniqueValueUsedByAnotherServiceIsRefused()
         {
             using (ClientStart myStart = new ClientStart())
-            using (Answerer myAnswer = new Answerer())
+            using (DialogAnswerer myAnswer = new DialogAnswerer("btnYes|btnOK"))
             {
                 frmMainTemplate myMain = myStart.Start();
                 CConfigClass myClass = TestClass();
@@ -568,7 +544,7 @@ namespace tests
         public void AddRuleSetRefusesAnEmptyOrUsedNameAndKeepsTheDialogOpen()
         {
             using (ClientStart myStart = new ClientStart())
-            using (Answerer myAnswer = new Answerer())
+            using (DialogAnswerer myAnswer = new DialogAnswerer("btnYes|btnOK"))
             {
                 myStart.Start();
                 CConfigRuleSet myExisting = new CConfigRuleSet("Existing");

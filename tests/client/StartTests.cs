@@ -73,7 +73,8 @@ namespace tests
     }
 
     /// <summary>Answers the modal windows a job opens (message boxes, dialogs): clicks the button
-    /// named like the answer, or closes the window; records each window's type, title and texts.</summary>
+    /// named like the answer (the first found of "a|b"), or closes the window; records each window's
+    /// type, title and texts.</summary>
     internal sealed class DialogAnswerer : IDisposable
     {
         private readonly System.Windows.Forms.Timer m_Timer = new System.Windows.Forms.Timer { Interval = 200 };
@@ -87,7 +88,7 @@ namespace tests
                 {
                     Seen.Add(f.GetType().Name + "|" + f.Text + "|" + string.Join("|", AllControls(f).Select(c => c.Text)));
                     if (myBefore != null) myBefore(f);
-                    Control[] aButtons = f.Controls.Find(szButton, true);
+                    Control[] aButtons = szButton.Split('|').SelectMany(b => f.Controls.Find(b, true)).ToArray();
                     if (aButtons.Length > 0) ((Button)aButtons[0]).PerformClick();
                     else f.Close();
                 }
