@@ -1203,10 +1203,10 @@ namespace telvizo.configuration.client
             myTimer.myParentForm = this;
             try
             {
-                // First not equal "-1" then ...
+                // First not equal "-1" then ... (Mono gives 0, not -1, for an empty grid)
                 int iTemp = DGEvents.FirstDisplayedScrollingRowIndex;
 
-                if (iTemp != -1)
+                if (iTemp != -1 && DGEvents.Rows.Count > 0)
                 {
 
                     // When the method is called directly rather than by the timer, Enabled is
@@ -1394,10 +1394,11 @@ namespace telvizo.configuration.client
             try
             {
                 // Detail forms are keyed by grid row index, and the SortedList indexer returns
-                // null for a missing key, so such a row gets a new form. The form shares this
+                // null for a missing key, so such a row gets a new form, as does a row whose form
+                // was closed (disposed). The form shares this
                 // grid. ShiftOpenDetailFormsForPrependedRows keeps the keys in step when rows are
                 // inserted at the top.
-                if (myChildForms[e.RowIndex] == null)
+                if (myChildForms[e.RowIndex] == null || ((frmEventViewerDetail)myChildForms[e.RowIndex]).IsDisposed)
                 {
                     frmEventViewerDetail myEventViewDetail = new frmEventViewerDetail();
                     myEventViewDetail.DGEvents = this.DGEvents;
@@ -1405,7 +1406,7 @@ namespace telvizo.configuration.client
                     myEventViewDetail.iSelectionIndex = e.RowIndex;
                     if (bAdd4096VistaSpecial) myEventViewDetail.SetAdd4096VistaSpecial(true);
 
-                    myChildForms.Add(e.RowIndex, myEventViewDetail);
+                    myChildForms[e.RowIndex] = myEventViewDetail;
 
                     myEventViewDetail.Show();
                 }

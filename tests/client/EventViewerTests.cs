@@ -208,6 +208,10 @@ namespace tests
             F<ToolStripButton>(myViewer, "cmdSearchGo").PerformClick();
             WaitIdle(myViewer);
             Assert.Equal(new[] { "ALPHA three" }, Messages(myViewer));
+            F<ToolStripTextBox>(myViewer, "txtSearchEvents").Text = "gamma";
+            F<ToolStripButton>(myViewer, "cmdSearchGo").PerformClick();
+            WaitIdle(myViewer);
+            Assert.Equal("0", F<ToolStripStatusLabel>(myViewer, "lblEventCount").Text);
 
             F<ToolStripButton>(myViewer, "cmdResetView").PerformClick();
             WaitIdle(myViewer);
@@ -275,6 +279,9 @@ namespace tests
 
             F<Button>(myDetail, "cmdClose").PerformClick();
             Assert.True(myDetail.IsDisposed || !myDetail.Visible);
+            F<ToolStripButton>(myViewer, "cmdEventProperties").PerformClick();
+            Assert.False(((frmEventViewerDetail)myViewer.myChildForms[1]).IsDisposed);
+            m_Forms.Add((frmEventViewerDetail)myViewer.myChildForms[1]);
         }
 
         [Fact]
