@@ -392,7 +392,12 @@ namespace telvizo.configuration.client
 		{
 			if(myCurrentMDIChild != null)
 			{
+				// A category node disables the panel, and Mono does not close a form inside a
+				// disabled panel: it is enabled for the close and then set back.
+				bool bPanelEnabled = gbConfigPanel.Enabled;
+				gbConfigPanel.Enabled = true;
 				myCurrentMDIChild.Close();
+				gbConfigPanel.Enabled = bPanelEnabled;
 				myCurrentMDIChild = null;
 			}
 			gbConfigPanel.Controls.Clear();

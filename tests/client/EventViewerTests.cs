@@ -126,8 +126,12 @@ namespace tests
                 ucEventDetails myDetails = F<ucEventDetails>(myViewer, "myEventDetails");
                 Assert.Equal("third", F<TextBox>(myDetails, "txtMessage").Text);
                 Assert.Equal("Error", F<TextBox>(myDetails, "txtLevel").Text);
-                // As when the main window closes: the hosted viewer is closed and stops its worker.
+                // As when the main window closes, also after a category node disabled the panel:
+                // the hosted viewer is closed and stops its worker.
+                TreeView myTree = ClientStart.Field<TreeView>(myMain, "TVMain");
+                Call(myMain, "TVMain_NodeMouseClick", myTree, new TreeNodeMouseClickEventArgs(myTree.Nodes["KEY_SERVICES"], MouseButtons.Left, 1, 0, 0));
                 myMain.CleanupForms();
+                Assert.True(myViewer.IsDisposed);
             }
         }
 
