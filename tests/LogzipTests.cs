@@ -77,9 +77,10 @@ namespace tests
         public void DefaultModeWithoutWildcardCollectsIntoOneArchive()
         {
             Make("mw-" + Day(1) + ".log"); Make("mw-" + Day(2) + ".log"); Make("mw-q-" + Day(1) + ".log");
+            Make("sub/mw-" + Day(2) + ".log");
             string zip = Path.Combine(dir, "all.zip");
-            Run("-b=" + dir, "-p=mw", "-u=off", "-n=2", "-t=" + zip);
-            Assert.Equal(new[] { "mw-" + Day(2) + ".log", "mw-" + Day(1) + ".log" }, Entries(zip));
+            Run("-b=" + dir, "-p=mw", "-u=off", "-n=2", "-s=on", "-t=" + zip);
+            Assert.Equal(new[] { "mw-" + Day(2) + ".log", "mw-" + Day(2) + ".log", "mw-" + Day(1) + ".log" }, Entries(zip));
         }
 
         [Fact]

@@ -253,20 +253,19 @@ namespace telvizo.monitorware.logzip
 					write_file_by_file_to_archive(comandline, szBaseDirectory);
 				else
 					write_in_archive(comandline);
+			}
 
-				if(comandline.ExistParameter("s") && comandline.GetParameterValue("s").ToLower()=="on")
-				{
-					string[] basepaths;
-					basepaths = Directory.GetDirectories(szBaseDirectory);
+			// Each subfolder is scanned once, with all "n" days.
+			if(comandline.ExistParameter("s") && comandline.GetParameterValue("s").ToLower()=="on")
+			{
+				string[] basepaths;
+				basepaths = Directory.GetDirectories(szBaseDirectory);
 
-					if(basepaths.Length>0)
-						foreach(string basepath in basepaths)
-						{
-							// Recursion runs inside the day loop, so each subfolder is scanned
-							// again with all "n" days on every outer pass.
-							MonitorWareMode(comandline, basepath);
-						}
-				}
+				if(basepaths.Length>0)
+					foreach(string basepath in basepaths)
+					{
+						MonitorWareMode(comandline, basepath);
+					}
 			}
 		}
 	}
