@@ -136,10 +136,13 @@ namespace tests
                 Assert.Equal(514, mySyslog.GetConfigurationValueInt("nListenPort"));
                 Assert.True(Tool(myMain, "tbConfigSave").Enabled);
 
+                // The tree menu (as the toolbar) edits the enabled flag, and a panel Save keeps it.
+                ClickOn(myMain, NodeOf(myMain, mySyslog), "disableServiceToolStripMenuItem_Click");
                 txtPort.Text = "1514";
                 Tool(myMain, "tbConfigSave").PerformClick();
                 Assert.Equal(1514, mySyslog.GetConfigurationValueInt("nListenPort"));
                 Assert.True(mySyslog.GetConfigurationValueBool("nUseSSL"));
+                Assert.False(mySyslog.GetConfigurationValueBool("bServiceEnabled"));
 
                 // Reset refills the TLS tab's grid, which then has a current cell: that is no edit.
                 DialogAnswerer.AllControls(myPanel).OfType<TabControl>().First().SelectedIndex = 1;
