@@ -9,7 +9,7 @@ namespace telvizo.configuration.client
     {
         /// <summary>
         /// Lookup order is the primary resource, then the backup resource, then the default. A null
-        /// manager is skipped, and any exception returns the default.
+        /// manager is skipped, and so is a primary one that fails (a missing language file).
         /// </summary>
         public static string GetStringFromRessource(string szRessourceID, string szDefaultString, ResourceManager myRessource, ResourceManager myBackupRessource)
         {
@@ -18,7 +18,7 @@ namespace telvizo.configuration.client
                 string szRet = null;
 
                 if( myRessource != null)
-                    szRet = myRessource.GetString(szRessourceID);
+                    szRet = GetStringFromRessource(szRessourceID, null, myRessource);
 
                 if(szRet != null)
                     return szRet;

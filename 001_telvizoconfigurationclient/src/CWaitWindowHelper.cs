@@ -1,8 +1,8 @@
 // CWaitWindowHelper: a delayed "please wait" window for long work on the UI thread. CheckTimer
 // starts a timer that checks every second; once nSecondsDelay seconds have passed it shows the
-// window through myParentForm.BeginInvoke. Without a parent and with no delay (command line) the
-// window shows at once. AbortThread stops the timer and closes the window; it may be called
-// when nothing was shown, and more than once.
+// window through myParentForm.BeginInvoke, unless a dialog has disabled the parent meanwhile.
+// Without a parent and with no delay (command line) the window shows at once. AbortThread stops
+// the timer and closes the window; it may be called when nothing was shown, and more than once.
 using System;
 using System.Drawing;
 using System.Threading;
@@ -62,7 +62,9 @@ namespace telvizo.configuration.client
         {
             lock (m_Lock)
             {
-                if (m_bAborted || m_WaitForm != null)
+                // A dialog that the work opened (an error box) disables the parent: the window
+                // comes up neither over it nor after it.
+                if (m_bAborted || m_WaitForm != null || (myParentForm != null && !myParentForm.CanFocus))
                     return;
                 m_WaitForm = new Form();
             }

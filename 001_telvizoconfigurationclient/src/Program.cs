@@ -2,6 +2,7 @@
 // configuration definitions, handles the command line, shows the splash while the configuration
 // loads and runs the main window; a ReloadException closes the window and starts it again.
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -139,13 +140,11 @@ namespace telvizo.configuration.client
             CreateConfiguration();
         }
 
-        /// <summary>Loads Globals.myConfiguration (reporting to the splash) and creates the main
-        /// window on it, ready to be shown.</summary>
+        /// <summary>Creates the main window on Globals.myConfiguration, loaded (reporting to the
+        /// splash) and ready to be shown.</summary>
         internal static frmMainTemplate CreateMainWindow(frmSplashLoader mySplash)
         {
-            Globals.myConfiguration.LoadConfiguration(mySplash);
-
-            frmMain myMainForm = new frmMain(Globals.myConfiguration);
+            frmMain myMainForm = new frmMain(Globals.myConfiguration, mySplash);
             myMainForm.SetServiceName(Globals.szRegServiceName);
             myMainForm.SetServiceExe(Globals.szRegServiceName);
             myMainForm.UpdateLicenseLabel();
@@ -153,14 +152,42 @@ namespace telvizo.configuration.client
         }
     }
 
-    /// <summary>The configurator's main window: frmMainTemplate on the loaded configuration.</summary>
+    /// <summary>The configurator's main window: frmMainTemplate on the configuration it loads,
+    /// with the product's Help items.</summary>
     public class frmMain : frmMainTemplate
     {
-        public frmMain(CConfiguration myConfig)
+        public frmMain(CConfiguration myConfig, frmSplashLoader mySplash)
         {
             myConfiguration = myConfig;
+            // The reader shows on this window where it connected, in its resources' words.
+            Globals.myMainForm = this;
+            Globals.myMainFormRessources = myResources;
+            myConfig.LoadConfiguration(mySplash);
+
+            // No events from the controls while the tree is built, as on Reset changes.
+            SetOnInit(true);
             InitTreeView();
             InitContextMenus(myConfig);
+            SetOnInit(false);
+
+            mnuHelpOnlineSupport.Click += mnuHelpSupport_Click;
+            mnuHelpRequestSupport.Click += mnuHelpSupport_Click;
+            mnuHelpAbout.Click += delegate
+            {
+                CMisc.ShowInfoDialog(Globals.szAppName, Globals.szAppName + " " + GetType().Assembly.GetName().Version, this);
+            };
+        }
+
+        private void mnuHelpSupport_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Process.Start(Globals.szSupportLink);
+            }
+            catch (Exception ex)
+            {
+                CMisc.HandleException("mnuHelpSupport_Click " + Globals.szSupportLink, ex);
+            }
         }
     }
 }

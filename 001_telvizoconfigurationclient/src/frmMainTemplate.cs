@@ -606,9 +606,12 @@ namespace telvizo.configuration.client
 				myEventViewer.szEventLogType = "Application";
 				myEventViewer.szEventSourceFilter = Globals.szRegServiceName;
 				System.Windows.Forms.Application.DoEvents();
+				// Events are loaded only after the viewer is hosted in the shown panel (a category
+				// node may have hidden it), so it has a parent and a window handle while filling
+				// its list.
+				gbConfigPanel.Enabled=true;
+				gbConfigPanel.Visible=true;
 				ShowForm(myEventViewer);
-				// Events are loaded only after the viewer is hosted, so it has a parent and a
-				// window handle while filling its list.
 				myEventViewer.PopuplateEvents();
 			}
 			else myCurrentMDIChild.Focus();

@@ -425,6 +425,60 @@ namespace tests
         }
 
         [Fact]
+        public void StartOnASavedConfigurationWithExpandedRuleSetsIsUnchanged()
+        {
+            BuildSample();
+            foreach (CConfigRuleSet myRuleSet in Globals.myConfiguration.GetConfigsRuleSets())
+                myRuleSet.SetExpandState(true);
+            Globals.myConfiguration.SaveConfiguration();
+            Program.CreateConfiguration();
+
+            m_Start.Start();
+            Assert.False(Globals.myConfiguration.GetConfigHasChanged());
+        }
+
+        [Fact]
+        public void MalformedYamlImportFromTheFileMenuShowsNoWaitWindowOverTheErrorBox()
+        {
+            File.WriteAllText(PathOf("bad.yaml"), "General:\n\tDebug: on\n");
+            frmMainTemplate myMain = m_Start.Start();
+            int nTicks = 0, nErrorBoxes = 0;
+            bool bWaitWindowSeen = false;
+            using (Timer myTimer = new Timer { Interval = 150 })
+            {
+                // Picks the full scope and the file, then answers each error box after the wait
+                // window's delay (1 s), noting whether a wait window came up meanwhile.
+                myTimer.Tick += delegate
+                {
+                    bWaitWindowSeen |= Application.OpenForms.Cast<Form>().Any(f => f != myMain && !f.Modal && f.Visible && f.Text == Globals.szAppName);
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                    {
+                        Control[] aControls = DialogAnswerer.AllControls(f).ToArray();
+                        Button btnOpen = aControls.OfType<Button>().FirstOrDefault(b => b.Text == "Open");
+                        if (f is frmImportConfigScope)
+                            aControls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                        else if (btnOpen != null)
+                        {
+                            aControls.OfType<ComboBox>().First(c => c.Text == "").Text = PathOf("bad.yaml");
+                            btnOpen.PerformClick();
+                        }
+                        else if (++nTicks % 10 == 0)
+                        {
+                            nErrorBoxes++;
+                            f.Close();
+                        }
+                    }
+                };
+                myTimer.Start();
+                typeof(frmMainTemplate).GetMethod("ImporttelvizoYamlFormatToolStripMenuItem_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(myMain, new object[] { null, EventArgs.Empty });
+                for (int i = 0; i < 10; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(150); }
+            }
+            Assert.Equal(2, nErrorBoxes);
+            Assert.False(bWaitWindowSeen);
+        }
+
+        [Fact]
         public void AccessModeFileKeepsTheConfigurationInACfgOrYamlFile()
         {
             foreach (string szName in new[] { "live.cfg", "live.yml" })

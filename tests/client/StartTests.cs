@@ -203,6 +203,49 @@ namespace tests
         }
 
         [Fact]
+        public void HelpAboutShowsTheClientAndSupportItemsOpenTheSupportLink()
+        {
+            using (ClientStart myStart = new ClientStart())
+            using (DialogAnswerer myAnswer = new DialogAnswerer("btnOK"))
+            {
+                frmMainTemplate myMain = myStart.Start();
+                foreach (ToolStripMenuItem myItem in new[] { myMain.mnuHelpAbout, myMain.mnuHelpOnlineSupport, myMain.mnuHelpRequestSupport })
+                    myItem.PerformClick();
+
+                Assert.Equal(3, myAnswer.Seen.Count);
+                Assert.StartsWith("MessageBoxForm|" + Globals.szAppName + "|", myAnswer.Seen[0]);
+                // No browser here: the link ends in the client's error handling.
+                Assert.All(myAnswer.Seen.Skip(1), s => Assert.Contains(Globals.szSupportLink, s));
+            }
+        }
+
+        [Fact]
+        public void ConnectionLabelsShowWhatTheReaderDecidedAYamlFileHidesThem()
+        {
+            string szFile = Path.Combine(Path.GetTempPath(), "labels" + Guid.NewGuid().ToString("N") + ".yaml");
+            using (ClientStart myStart = new ClientStart())
+            {
+                try
+                {
+                    Globals.iAccessMode = 1;
+                    Globals.szFileConfig = szFile;
+                    Globals.SetDataDirectory(Path.GetTempPath());
+                    Globals.myConfiguration.EnsureMissingGeneralEntries();
+                    Globals.myConfiguration.SaveConfiguration();
+                    Program.CreateConfiguration();
+
+                    frmMainTemplate myMain = myStart.Start();
+                    Assert.False(ClientStart.Field<ToolStripStatusLabel>(myMain, "lblConnected").Visible);
+                    Assert.False(ClientStart.Field<ToolStripStatusLabel>(myMain, "lblRemoteName").Visible);
+                }
+                finally
+                {
+                    File.Delete(szFile);
+                }
+            }
+        }
+
+        [Fact]
         public void CommandLineImportsAYamlFileAndSavesIt()
         {
             string szFile = Path.Combine(Path.GetTempPath(), "h1import" + Guid.NewGuid().ToString("N") + ".yaml");
