@@ -107,6 +107,8 @@ namespace telvizo.configuration.client
 						cp = (CConfigRule)mySRULE.Clone();
 						myTarget.AddRule((CConfigRule)cp);					
 					}
+					// The rule set appends the rule: its node goes last too.
+					nodeIndex = myTarget.GetRuleCount() - 1;
 
 				}
 				/**
@@ -247,8 +249,8 @@ namespace telvizo.configuration.client
 					nDrag.Remove();
 					// Move reuses the dragged node. It is detached first and then goes in before
 					// the drop node, as the model inserts it, so the drop node's index is read
-					// after the detach. For the drop-on-rule-set and drop-on-category branches
-					// nodeIndex stays 0, so the node goes in as the first child.
+					// after the detach. For the drop-on-category branches nodeIndex stays 0, so
+					// the node goes in as the first child; on a rule set it goes in last.
 					parentNode.Nodes.Insert(dropNode.Parent == parentNode ? dropNode.Index : nodeIndex, nDrag);
 				} 
 				else if(e.Effect == DragDropEffects.Copy)
@@ -572,10 +574,10 @@ namespace telvizo.configuration.client
 			if(TVMain.SelectedNode.Tag != null) 
 			{
 				Clipboard.Clear();
-				// The data object is stored by its runtime type name. The paste handlers look it
-				// up under the CConfigEntry format name, and the true argument keeps the copy on
-				// the clipboard after the application exits.
-				Clipboard.SetDataObject(TVMain.SelectedNode.Tag, true);
+				// Wrapped in a DataObject, the entry is stored under its type's full name, which
+				// the paste handlers look up, and the true argument keeps the copy on the
+				// clipboard after the application exits.
+				Clipboard.SetDataObject(new DataObject(TVMain.SelectedNode.Tag), true);
 			}
 		}
 
@@ -758,7 +760,7 @@ namespace telvizo.configuration.client
 			if(TVMain.SelectedNode.Tag != null) 
 			{
 				Clipboard.Clear();
-				Clipboard.SetDataObject(TVMain.SelectedNode.Tag, true);
+				Clipboard.SetDataObject(new DataObject(TVMain.SelectedNode.Tag), true);
 			}			
 		}
 
@@ -812,6 +814,9 @@ namespace telvizo.configuration.client
 				// key.
 				TreeNode myTn = AddTreeNode(myNodeParent, myNodeParent.Parent.Name+"-ACTION"+myRuleParent.GetActions().Count.ToString(), actionToCopy.GetDisplayName(), "element_run.png", "element_run.png", actionToCopy);
 				TVMain_NodeMouseClick(TVMain, new TreeNodeMouseClickEventArgs(myTn, MouseButtons.Left, 1, 0, 0));
+
+				SetConfigHasChanged(true);
+				SetToolBarSaved(true);
 			}
 		}
 

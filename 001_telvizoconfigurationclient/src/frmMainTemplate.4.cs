@@ -491,7 +491,7 @@ namespace telvizo.configuration.client
                 System.Windows.Forms.Clipboard.Clear();
 
                 // Objekt kopieren
-                System.Windows.Forms.Clipboard.SetDataObject(TVMain.SelectedNode.Tag, true);
+                System.Windows.Forms.Clipboard.SetDataObject(new System.Windows.Forms.DataObject(TVMain.SelectedNode.Tag), true);
             }
         }
 
@@ -554,6 +554,9 @@ namespace telvizo.configuration.client
                 "RULESET" + configObj.GetConfigsRuleSets().Count.ToString());
             TVMain_NodeMouseClick(TVMain,
                 new TreeNodeMouseClickEventArgs(node, System.Windows.Forms.MouseButtons.Left, 1, 0, 0));
+
+            SetConfigHasChanged(true);
+            SetToolBarSaved(true);
         }
 
         private void tsmDeleteRule_Click(object sender, System.EventArgs e)
@@ -592,7 +595,7 @@ namespace telvizo.configuration.client
                 System.Windows.Forms.Clipboard.Clear();
 
                 // Objekt kopieren
-                System.Windows.Forms.Clipboard.SetDataObject(TVMain.SelectedNode.Tag, true);
+                System.Windows.Forms.Clipboard.SetDataObject(new System.Windows.Forms.DataObject(TVMain.SelectedNode.Tag), true);
             }
         }
 
@@ -663,9 +666,9 @@ namespace telvizo.configuration.client
 
                         if (selectedRule == openedConfigRule)
                             myfrmFilters.InitFilters();
-
-                        SetConfigHasChanged(true);
                     }
+
+                    SetConfigHasChanged(true);
                 }
             }
             catch (Exception ex)
@@ -692,6 +695,9 @@ namespace telvizo.configuration.client
                 TVMain.SelectedNode.Name + "RULE" + myParentRuleSet.GetRuleCount().ToString(), myParentNode);
             TVMain_NodeMouseClick(TVMain,
                 new TreeNodeMouseClickEventArgs(node, System.Windows.Forms.MouseButtons.Left, 1, 0, 0));
+
+            SetConfigHasChanged(true);
+            SetToolBarSaved(true);
         }
 
         private void SetServiceMenuStates(CConfigEntry myService)

@@ -298,6 +298,96 @@ namespace tests
             }
         }
 
+        // A rule set "Forward" with two rules, the first with an action and a filter, in the tree.
+        private static CConfigRuleSet AddRuleSet(frmMainTemplate m)
+        {
+            CConfigRuleSet myRuleSet = new CConfigRuleSet("Forward");
+            myRuleSet.SetConfigParent(Globals.myConfiguration);
+            CConfigRule myRule = myRuleSet.CreateAndAddRule("First");
+            myRuleSet.CreateAndAddRule("Second");
+            CConfigClass myClass = (CConfigClass)Globals.myConfiguration.GetConfigDefs()["Action.WriteFile"];
+            CConfigEntry myAction = new CConfigEntry(myClass, myClass.GetConfigSettings());
+            myAction.SetConfigParent(myRule);
+            myRule.AddAction(myAction);
+            myRule.GetRootFilter().AddChildFilter(new CConfigFilter());
+            Globals.myConfiguration.GetConfigsRuleSets().Add(myRuleSet);
+            Call(m, "InitTreeView");
+            return myRuleSet;
+        }
+
+        [Fact]
+        public void CopyThenPasteAddsAServiceRuleSetRuleAndAction()
+        {
+            using (ClientStart myStart = new ClientStart())
+            using (new DialogAnswerer("btnNo|btnOK"))
+            {
+                frmMainTemplate myMain = myStart.Start();
+                CConfiguration myConfig = Globals.myConfiguration;
+                CConfigEntry myService = AddService(myMain, "SyslogListener");
+                CConfigRuleSet myRuleSet = AddRuleSet(myMain);
+                CConfigRule myRule = (CConfigRule)myRuleSet.GetRules()[0];
+                TreeNode tnActions = NodeOf(myMain, myRule.GetActions()[0]).Parent;
+
+                ClickOn(myMain, NodeOf(myMain, myService), "copyServiceToolStripMenuItem_Click");
+                ClickOn(myMain, Tree(myMain).Nodes["KEY_SERVICES"], "insertServiceToolStripMenuItem_Click");
+                ClickOn(myMain, tnActions.Nodes[0], "copyActionToolStripMenuItem_Click");
+                ClickOn(myMain, tnActions, "pasteActionToolStripMenuItem_Click");
+                ClickOn(myMain, NodeOf(myMain, myRule), "copyRuleToolStripMenuItem_Click");
+                ClickOn(myMain, NodeOf(myMain, myRuleSet), "pasteRuleToolStripMenuItem_Click");
+                ClickOn(myMain, NodeOf(myMain, myRuleSet), "copyRuleSetToolStripMenuItem_Click");
+                ClickOn(myMain, NodeOf(myMain, myRuleSet), "pasteRuleSetToolStripMenuItem_Click");
+
+                Assert.Equal(2, myConfig.GetConfigsServices().Count);
+                Assert.Equal(2, myRule.GetActionsCount());
+                Assert.Equal(3, myRuleSet.GetRuleCount());
+                Assert.Equal(2, myConfig.GetConfigsRuleSets().Count);
+            }
+        }
+
+        [Fact]
+        public void ClonesAndClearFiltersMarkTheConfigurationChanged()
+        {
+            using (ClientStart myStart = new ClientStart())
+            using (new DialogAnswerer("btnNo|btnOK"))
+            {
+                frmMainTemplate myMain = myStart.Start();
+                CConfigRuleSet myRuleSet = AddRuleSet(myMain);
+                CConfigRule myRule = (CConfigRule)myRuleSet.GetRules()[0];
+                foreach (object[] aClick in new[] { new object[] { myRuleSet, "cloneRuleSetToolStripMenuItem_Click" },
+                    new object[] { myRule, "cloneRuleToolStripMenuItem_Click" }, new object[] { myRule.GetActions()[0], "cloneActionToolStripMenuItem_Click" },
+                    new object[] { myRule, "ttmClearFilters_Click" } })
+                {
+                    myMain.SetConfigHasChanged(false);
+                    ClickOn(myMain, NodeOf(myMain, aClick[0]), (string)aClick[1]);
+                    Assert.True(Globals.myConfiguration.GetConfigHasChanged(), (string)aClick[1]);
+                }
+                Assert.Empty(myRule.GetRootFilter().GetChildFilterList());
+            }
+        }
+
+        [Fact]
+        public void RuleDroppedOnAnotherRuleSetStandsWhereTheRuleSetStoresIt()
+        {
+            using (ClientStart myStart = new ClientStart())
+            using (new DialogAnswerer("btnNo|btnOK"))
+            {
+                frmMainTemplate myMain = myStart.Start();
+                CConfigRuleSet myTarget = AddRuleSet(myMain);
+                CConfigRuleSet mySource = new CConfigRuleSet("Source");
+                mySource.SetConfigParent(Globals.myConfiguration);
+                CConfigRule myMoved = mySource.CreateAndAddRule("Moved");
+                Globals.myConfiguration.GetConfigsRuleSets().Add(mySource);
+                Call(myMain, "InitTreeView");
+
+                TreeNode tnDrop = NodeOf(myMain, myTarget);
+                System.Drawing.Point pt = Tree(myMain).PointToScreen(new System.Drawing.Point(tnDrop.Bounds.X + 2, tnDrop.Bounds.Y + 2));
+                Call(myMain, "TVMain_DragDrop", Tree(myMain), new DragEventArgs(new DataObject(NodeOf(myMain, myMoved)), 0, pt.X, pt.Y, DragDropEffects.Move | DragDropEffects.Copy, DragDropEffects.Move));
+
+                Assert.Same(myMoved, myTarget.GetRules()[2]);
+                Assert.Equal(myTarget.GetRules().Cast<object>(), NodeOf(myMain, myTarget).Nodes.Cast<TreeNode>().Select(n => n.Tag));
+            }
+        }
+
         [Fact]
         public void CommentsOfServicesRuleSetsAndRulesAreSavedFromTheCommentPanel()
         {
