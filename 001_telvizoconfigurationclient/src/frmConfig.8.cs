@@ -64,6 +64,35 @@ namespace telvizo.configuration.client
         }
 
         /// <summary>
+        /// A combo box filling the rest of the row behind its label, named and tagged for the setting.
+        /// </summary>
+        private ComboBox CreateFieldComboBox(XmlNode myXmlNode, CConfigSetting myConfigSetting, Control myControlBase,
+            int iMyHeightReturn, string szConfigPrepend, ComboBoxStyle myStyle)
+        {
+            ComboBox cbMyCombo = new ComboBox();
+            cbMyCombo.Name = GetControlName(myConfigSetting, szConfigPrepend);
+            cbMyCombo.Location = new System.Drawing.Point(iNextControlLeft, iMyHeightReturn);
+            cbMyCombo.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            cbMyCombo.Width = myControlBase.Width - iNextControlLeft - Globals.iDefaultControlRightSpace;
+            cbMyCombo.Height = Globals.iDefaultControlHeight;
+            cbMyCombo.DropDownStyle = myStyle;
+            cbMyCombo.Tag = CreateControlTag(myXmlNode, myConfigSetting);
+            return cbMyCombo;
+        }
+
+        /// <summary>
+        /// Adds a row's value control to the panel and to the control list, and moves to the next row.
+        /// </summary>
+        private void AddFieldControl(Control myControl, Control myControlBase, ref int iMyHeightReturn)
+        {
+            myControlBase.Controls.Add(myControl);
+            m_myConfigControls.Add(myControl.Name, myControl);
+
+            iMyHeightReturn = iMyHeightReturn + (myControl.Height + Globals.iDefaultControlHeightSpace);
+            iNextControlLeft = Globals.iDefaultControlLeft;
+        }
+
+        /// <summary>
         /// A drop down list of the setting's display values.
         /// </summary>
         public void CreateFormFieldList(XmlNode myXmlNode, CConfigSetting myConfigSetting, Hashtable myConfigList,
@@ -73,14 +102,7 @@ namespace telvizo.configuration.client
             {
                 AddFieldLabel(myConfigSetting, myControlBase, iMyHeightReturn);
 
-                ComboBox cbMyList = new ComboBox();
-                cbMyList.Name = GetControlName(myConfigSetting, szConfigPrepend);
-                cbMyList.Location = new System.Drawing.Point(iNextControlLeft, iMyHeightReturn);
-                cbMyList.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-                cbMyList.Width = myControlBase.Width - iNextControlLeft - Globals.iDefaultControlRightSpace;
-                cbMyList.Height = Globals.iDefaultControlHeight;
-                cbMyList.DropDownStyle = ComboBoxStyle.DropDownList;
-                cbMyList.Tag = CreateControlTag(myXmlNode, myConfigSetting);
+                ComboBox cbMyList = CreateFieldComboBox(myXmlNode, myConfigSetting, myControlBase, iMyHeightReturn, szConfigPrepend, ComboBoxStyle.DropDownList);
 
                 string[] aDisplayValues = myConfigSetting.GetDataDisplayValues() != null ? myConfigSetting.GetDataDisplayValues() : myConfigSetting.GetDataValues();
                 if (aDisplayValues != null)
@@ -89,11 +111,7 @@ namespace telvizo.configuration.client
                 CheckAndAddTooltip(cbMyList, myConfigSetting.GetConfigSettingName());
                 cbMyList.SelectedIndexChanged += comboBox_SelectedIndexChanged;
 
-                myControlBase.Controls.Add(cbMyList);
-                m_myConfigControls.Add(cbMyList.Name, cbMyList);
-
-                iMyHeightReturn = iMyHeightReturn + (cbMyList.Height + Globals.iDefaultControlHeightSpace);
-                iNextControlLeft = Globals.iDefaultControlLeft;
+                AddFieldControl(cbMyList, myControlBase, ref iMyHeightReturn);
             }
             catch (Exception ex)
             {
@@ -111,14 +129,7 @@ namespace telvizo.configuration.client
             {
                 AddFieldLabel(myConfigSetting, myControlBase, iMyHeightReturn);
 
-                ComboBox cbMyIP = new ComboBox();
-                cbMyIP.Name = GetControlName(myConfigSetting, szConfigPrepend);
-                cbMyIP.Location = new System.Drawing.Point(iNextControlLeft, iMyHeightReturn);
-                cbMyIP.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-                cbMyIP.Width = myControlBase.Width - iNextControlLeft - Globals.iDefaultControlRightSpace;
-                cbMyIP.Height = Globals.iDefaultControlHeight;
-                cbMyIP.DropDownStyle = ComboBoxStyle.DropDown;
-                cbMyIP.Tag = CreateControlTag(myXmlNode, myConfigSetting);
+                ComboBox cbMyIP = CreateFieldComboBox(myXmlNode, myConfigSetting, myControlBase, iMyHeightReturn, szConfigPrepend, ComboBoxStyle.DropDown);
 
                 string[] aAddresses = CMisc.GetLocalIPAddresses(-1);
                 if (aAddresses != null)
@@ -128,11 +139,7 @@ namespace telvizo.configuration.client
                 cbMyIP.SelectedIndexChanged += comboBox_SelectedIndexChanged;
                 cbMyIP.TextChanged += comboBox_TextChanged;
 
-                myControlBase.Controls.Add(cbMyIP);
-                m_myConfigControls.Add(cbMyIP.Name, cbMyIP);
-
-                iMyHeightReturn = iMyHeightReturn + (cbMyIP.Height + Globals.iDefaultControlHeightSpace);
-                iNextControlLeft = Globals.iDefaultControlLeft;
+                AddFieldControl(cbMyIP, myControlBase, ref iMyHeightReturn);
             }
             catch (Exception ex)
             {
@@ -167,14 +174,7 @@ namespace telvizo.configuration.client
                 bool bSeconds = myXmlNode.Attributes.GetNamedItem("unit") != null &&
                     myXmlNode.Attributes.GetNamedItem("unit").InnerText.ToLower() == "seconds";
 
-                ComboBox cbMyTime = new ComboBox();
-                cbMyTime.Name = GetControlName(myConfigSetting, szConfigPrepend);
-                cbMyTime.Location = new System.Drawing.Point(iNextControlLeft, iMyHeightReturn);
-                cbMyTime.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-                cbMyTime.Width = myControlBase.Width - iNextControlLeft - Globals.iDefaultControlRightSpace;
-                cbMyTime.Height = Globals.iDefaultControlHeight;
-                cbMyTime.DropDownStyle = ComboBoxStyle.DropDown;
-                cbMyTime.Tag = CreateControlTag(myXmlNode, myConfigSetting);
+                ComboBox cbMyTime = CreateFieldComboBox(myXmlNode, myConfigSetting, myControlBase, iMyHeightReturn, szConfigPrepend, ComboBoxStyle.DropDown);
                 cbMyTime.DisplayMember = "DisplayLabel";
                 cbMyTime.DataSource = CTimeHelper.GetTimeShortcutArray(iMin, iMax, bSeconds);
 
@@ -183,11 +183,7 @@ namespace telvizo.configuration.client
                 cbMyTime.TextChanged += comboBox_TextChanged;
                 cbMyTime.KeyPress += textBox_KeyPress;
 
-                myControlBase.Controls.Add(cbMyTime);
-                m_myConfigControls.Add(cbMyTime.Name, cbMyTime);
-
-                iMyHeightReturn = iMyHeightReturn + (cbMyTime.Height + Globals.iDefaultControlHeightSpace);
-                iNextControlLeft = Globals.iDefaultControlLeft;
+                AddFieldControl(cbMyTime, myControlBase, ref iMyHeightReturn);
             }
             catch (Exception ex)
             {
@@ -216,11 +212,7 @@ namespace telvizo.configuration.client
                 CheckAndAddTooltip(dtMyDate, myConfigSetting.GetConfigSettingName());
                 dtMyDate.ValueChanged += textBox_TextChanged;
 
-                myControlBase.Controls.Add(dtMyDate);
-                m_myConfigControls.Add(dtMyDate.Name, dtMyDate);
-
-                iMyHeightReturn = iMyHeightReturn + (dtMyDate.Height + Globals.iDefaultControlHeightSpace);
-                iNextControlLeft = Globals.iDefaultControlLeft;
+                AddFieldControl(dtMyDate, myControlBase, ref iMyHeightReturn);
             }
             catch (Exception ex)
             {
@@ -387,11 +379,7 @@ namespace telvizo.configuration.client
                 dgMyData.UserDeletedRow += dgData_UserDeletedRow;
                 dgMyData.CellMouseDown += dgData_CellMouseDown;
 
-                myControlBase.Controls.Add(dgMyData);
-                m_myConfigControls.Add(dgMyData.Name, dgMyData);
-
-                iMyHeightReturn = iMyHeightReturn + (dgMyData.Height + Globals.iDefaultControlHeightSpace);
-                iNextControlLeft = Globals.iDefaultControlLeft;
+                AddFieldControl(dgMyData, myControlBase, ref iMyHeightReturn);
             }
             catch (Exception ex)
             {
