@@ -396,6 +396,17 @@ namespace tests
             Assert.Equal("msg", ((CConfigFilter)myRule.GetRootFilter().GetChildFilterList()[0]).GetPropertyName());
         }
 
+        /// <summary>Types the file into an open file dialog and opens it; false for any other window.</summary>
+        private static bool OpenInFileDialog(Form f, string szFile)
+        {
+            Control[] aControls = DialogAnswerer.AllControls(f).ToArray();
+            Button btnOpen = aControls.OfType<Button>().FirstOrDefault(b => b.Text == "Open");
+            if (btnOpen == null) return false;
+            aControls.OfType<ComboBox>().First(c => c.Text == "").Text = szFile;
+            btnOpen.PerformClick();
+            return true;
+        }
+
         [Fact]
         public void LegacyXmlImportFromTheFileMenuMarksTheConfigurationChanged()
         {
@@ -409,11 +420,8 @@ namespace tests
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
                     {
-                        Control[] aControls = DialogAnswerer.AllControls(f).ToArray();
-                        Button btnOpen = aControls.OfType<Button>().FirstOrDefault(b => b.Text == "Open");
-                        if (btnOpen == null) { ((Button)f.Controls.Find("btnOK", true)[0]).PerformClick(); continue; }
-                        aControls.OfType<ComboBox>().First(c => c.Text == "").Text = PathOf("menu.xml");
-                        btnOpen.PerformClick();
+                        if (!OpenInFileDialog(f, PathOf("menu.xml")))
+                            ((Button)f.Controls.Find("btnOK", true)[0]).PerformClick();
                     }
                 };
                 myTimer.Start();
@@ -453,16 +461,9 @@ namespace tests
                     bWaitWindowSeen |= Application.OpenForms.Cast<Form>().Any(f => f != myMain && !f.Modal && f.Visible && f.Text == Globals.szAppName);
                     foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
                     {
-                        Control[] aControls = DialogAnswerer.AllControls(f).ToArray();
-                        Button btnOpen = aControls.OfType<Button>().FirstOrDefault(b => b.Text == "Open");
                         if (f is frmImportConfigScope)
-                            aControls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
-                        else if (btnOpen != null)
-                        {
-                            aControls.OfType<ComboBox>().First(c => c.Text == "").Text = PathOf("bad.yaml");
-                            btnOpen.PerformClick();
-                        }
-                        else if (++nTicks % 10 == 0)
+                            DialogAnswerer.AllControls(f).OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                        else if (!OpenInFileDialog(f, PathOf("bad.yaml")) && ++nTicks % 10 == 0)
                         {
                             nErrorBoxes++;
                             f.Close();
