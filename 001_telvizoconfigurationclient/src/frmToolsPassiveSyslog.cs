@@ -100,14 +100,14 @@ namespace telvizo.configuration.client {
 			return szExpectedMsg;
 		}
 		/// <summary>
-		/// Only a non-empty text is stored, and it also ticks the checkbox. An empty text leaves
-		/// both as they were.
+		/// The text is stored, and a non-empty one also ticks the checkbox. An empty text clears
+		/// the value, so an unticked box is not used, and leaves the checkbox as it was.
 		/// </summary>
 		public void SetExpectedMsg(string szNew)
 		{
+			szExpectedMsg = szNew;
 			if (szNew.Length>0)
 			{
-				szExpectedMsg = szNew;
 				chkMsgExpectedAfterConnect.Checked = true;
 			}	
 		}
@@ -121,9 +121,9 @@ namespace telvizo.configuration.client {
 		/// </summary>
 		public void SetSendMsg(string szNew)
 		{
+			szSendMsg = szNew;
 			if (szNew.Length>0)
 			{
-				szSendMsg = szNew;
 				chkMsgSendAfterConnect.Checked = true;
 			}
 		}

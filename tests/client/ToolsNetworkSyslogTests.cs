@@ -387,6 +387,40 @@ namespace tests
         }
 
         [Fact]
+        public void PassiveReceiverDoesNotAwaitAnUntickedGreeting()
+        {
+            TcpListener myTcp = new TcpListener(IPAddress.Loopback, 0);
+            myTcp.Start();
+            Thread myServer = new Thread(() =>
+            {
+                using (TcpClient myPeer = myTcp.AcceptTcpClient())
+                {
+                    byte[] aLine = Encoding.ASCII.GetBytes("<13>Mar  5 09:23:38 host1 app: only\n");
+                    myPeer.GetStream().Write(aLine, 0, aLine.Length);
+                }
+            });
+            myServer.IsBackground = true;
+            myServer.Start();
+
+            List<string> aTexts = new List<string>();
+            using (frmToolsPassiveSyslog myForm = new frmToolsPassiveSyslog())
+            using (MessageTexts(aTexts))
+            {
+                // As a panel with communicate texts hands them over, then the user unticks the greeting.
+                myForm.SetExpectedMsg("HELLO");
+                myForm.Show();
+                F<ComboBox>(myForm, "cbSyslogServer").Text = "127.0.0.1";
+                F<TextBox>(myForm, "txtSyslogPort").Text = ((IPEndPoint)myTcp.LocalEndpoint).Port.ToString();
+                F<CheckBox>(myForm, "chkMsgExpectedAfterConnect").Checked = false;
+                F<Button>(myForm, "cmdRetrieve").PerformClick();
+
+                WaitFor(() => aTexts.Count > 0);
+                myTcp.Stop();
+                Assert.Equal(new[] { Res<frmToolsPassiveSyslog>("szInfoMsgReceivedMessages") + " 1" }, aTexts);
+            }
+        }
+
+        [Fact]
         public void PassiveReceiverParsesRfc3164And5424AndKeepsWhatItCannotParse()
         {
             var aCases = new[]
