@@ -82,6 +82,21 @@ namespace tests
             return nPort;
         }
 
+        /// <summary>Listens on a free loopback port and serves the first peer on a background thread.</summary>
+        private static TcpListener ServeOnce(Action<TcpClient> fnServe, out Thread myServer)
+        {
+            TcpListener myTcp = new TcpListener(IPAddress.Loopback, 0);
+            myTcp.Start();
+            myServer = new Thread(() =>
+            {
+                using (TcpClient myPeer = myTcp.AcceptTcpClient())
+                    fnServe(myPeer);
+            });
+            myServer.IsBackground = true;
+            myServer.Start();
+            return myTcp;
+        }
+
         private static string[] ReadLines(Stream myStream)
         {
             return new StreamReader(myStream, Encoding.ASCII).ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
@@ -239,22 +254,18 @@ namespace tests
         public void SendSyslogOverTlsPresentsThePemClientCertificateToTheReceiver()
         {
             X509Certificate2 myServerCert = new X509Certificate2(TlsFile("server.pfx"), "");
-            TcpListener myTcp = new TcpListener(IPAddress.Loopback, 0);
-            myTcp.Start();
             string szClientSubject = null;
             string[] aLines = null;
-            Thread myServer = new Thread(() =>
+            Thread myServer;
+            TcpListener myTcp = ServeOnce(myPeer =>
             {
-                using (TcpClient myPeer = myTcp.AcceptTcpClient())
                 using (SslStream mySsl = new SslStream(myPeer.GetStream(), false, (s, c, ch, e) => true))
                 {
                     mySsl.AuthenticateAsServer(myServerCert, true, SslProtocols.Tls12, false);
                     szClientSubject = mySsl.RemoteCertificate.Subject;
                     aLines = ReadLines(mySsl);
                 }
-            });
-            myServer.IsBackground = true;
-            myServer.Start();
+            }, out myServer);
             using (frmToolsSendSyslog myForm = new frmToolsSendSyslog())
             {
                 // As the syslog listener's panel hands its TLS settings over.
@@ -328,28 +339,21 @@ namespace tests
         [Fact]
         public void PassiveReceiverGreetsTheListenerAndShowsTheMessagesParsed()
         {
-            TcpListener myTcp = new TcpListener(IPAddress.Loopback, 0);
-            myTcp.Start();
             string szClientSent = null;
-            Thread myServer = new Thread(() =>
+            TcpListener myTcp = ServeOnce(myPeer =>
             {
-                using (TcpClient myPeer = myTcp.AcceptTcpClient())
-                {
-                    NetworkStream myStream = myPeer.GetStream();
-                    byte[] aGreeting = Encoding.ASCII.GetBytes("220 HELLO syslog\r\n");
-                    myStream.Write(aGreeting, 0, aGreeting.Length);
-                    byte[] aBuffer = new byte[256];
-                    szClientSent = Encoding.ASCII.GetString(aBuffer, 0, myStream.Read(aBuffer, 0, aBuffer.Length));
-                    // The first message arrives in two pieces.
-                    byte[] aPart1 = Encoding.ASCII.GetBytes("<13>Mar  5 09:23:38 host1 app: fir");
-                    byte[] aPart2 = Encoding.ASCII.GetBytes("st\n<165>1 2003-10-11T22:14:15.003Z mymachine.example.com evntslog - ID47 - second\n");
-                    myStream.Write(aPart1, 0, aPart1.Length);
-                    Thread.Sleep(300);
-                    myStream.Write(aPart2, 0, aPart2.Length);
-                }
-            });
-            myServer.IsBackground = true;
-            myServer.Start();
+                NetworkStream myStream = myPeer.GetStream();
+                byte[] aGreeting = Encoding.ASCII.GetBytes("220 HELLO syslog\r\n");
+                myStream.Write(aGreeting, 0, aGreeting.Length);
+                byte[] aBuffer = new byte[256];
+                szClientSent = Encoding.ASCII.GetString(aBuffer, 0, myStream.Read(aBuffer, 0, aBuffer.Length));
+                // The first message arrives in two pieces.
+                byte[] aPart1 = Encoding.ASCII.GetBytes("<13>Mar  5 09:23:38 host1 app: fir");
+                byte[] aPart2 = Encoding.ASCII.GetBytes("st\n<165>1 2003-10-11T22:14:15.003Z mymachine.example.com evntslog - ID47 - second\n");
+                myStream.Write(aPart1, 0, aPart1.Length);
+                Thread.Sleep(300);
+                myStream.Write(aPart2, 0, aPart2.Length);
+            }, out _);
 
             List<string> aTexts = new List<string>();
             using (ClientStart myStart = new ClientStart())
@@ -389,18 +393,11 @@ namespace tests
         [Fact]
         public void PassiveReceiverDoesNotAwaitAnUntickedGreeting()
         {
-            TcpListener myTcp = new TcpListener(IPAddress.Loopback, 0);
-            myTcp.Start();
-            Thread myServer = new Thread(() =>
+            TcpListener myTcp = ServeOnce(myPeer =>
             {
-                using (TcpClient myPeer = myTcp.AcceptTcpClient())
-                {
-                    byte[] aLine = Encoding.ASCII.GetBytes("<13>Mar  5 09:23:38 host1 app: only\n");
-                    myPeer.GetStream().Write(aLine, 0, aLine.Length);
-                }
-            });
-            myServer.IsBackground = true;
-            myServer.Start();
+                byte[] aLine = Encoding.ASCII.GetBytes("<13>Mar  5 09:23:38 host1 app: only\n");
+                myPeer.GetStream().Write(aLine, 0, aLine.Length);
+            }, out _);
 
             List<string> aTexts = new List<string>();
             using (frmToolsPassiveSyslog myForm = new frmToolsPassiveSyslog())
