@@ -826,6 +826,7 @@ namespace telvizo.configuration.client
                 tsmDeleteRuleSet.Enabled = false;
                 tsmRenameRuleSet.Enabled = false;
                 tsmAddRule.Enabled = false;
+                pasteRuleToolStripMenuItem.Enabled = false;
                 copyRuleSetToolStripMenuItem.Enabled = false;
                 pasteRuleSetToolStripMenuItem.Enabled = true;
                 cloneRuleSetToolStripMenuItem.Enabled = false;
@@ -837,6 +838,7 @@ namespace telvizo.configuration.client
                 tsmDeleteRuleSet.Enabled = true;
                 tsmRenameRuleSet.Enabled = true;
                 tsmAddRule.Enabled = true;
+                pasteRuleToolStripMenuItem.Enabled = true;
                 copyRuleSetToolStripMenuItem.Enabled = true;
                 pasteRuleSetToolStripMenuItem.Enabled = false;
                 cloneRuleSetToolStripMenuItem.Enabled = true;

@@ -1215,6 +1215,7 @@ namespace telvizo.configuration.client
             this.tsmImportRuleSet,
             this.toolStripMenuItem9,
             this.tsmAddRule,
+            this.pasteRuleToolStripMenuItem,
             this.copyRuleSetToolStripMenuItem,
             this.pasteRuleSetToolStripMenuItem,
             this.tsmDeleteRuleSet,
@@ -1286,7 +1287,6 @@ namespace telvizo.configuration.client
             // 
             this.ctxMenuRule.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.copyRuleToolStripMenuItem,
-            this.pasteRuleToolStripMenuItem,
             this.tsmDeleteRule,
             this.tsmRenameRule,
             this.toolStripSeparatorRuleMove,

@@ -64,6 +64,15 @@ namespace tests
             Call(m, szHandler, new ToolStripMenuItem { Tag = oTag }, EventArgs.Empty);
         }
 
+        // Right-clicks the node as the mouse does and returns the named item of the menu shown.
+        private static ToolStripItem MenuItemAt(frmMainTemplate m, TreeNode n, string szItem)
+        {
+            Call(m, "TVMain_NodeMouseClick", Tree(m), new TreeNodeMouseClickEventArgs(n, MouseButtons.Right, 1, 0, 0));
+            ContextMenuStrip myMenu = ClientStart.Field<ContextMenuStrip>(m, "ctxMenuRuleSets");
+            myMenu.Close();
+            return myMenu.Items[szItem];
+        }
+
         private static TreeNode NodeOf(frmMainTemplate m, object oTag)
         {
             return Flatten(Tree(m).Nodes).First(n => n.Tag == oTag);
@@ -330,10 +339,13 @@ namespace tests
 
                 ClickOn(myMain, NodeOf(myMain, myService), "copyServiceToolStripMenuItem_Click");
                 ClickOn(myMain, Tree(myMain).Nodes["KEY_SERVICES"], "insertServiceToolStripMenuItem_Click");
+                MenuItemAt(myMain, NodeOf(myMain, myRuleSet), "pasteRuleToolStripMenuItem").PerformClick();   // a service: nothing
                 ClickOn(myMain, tnActions.Nodes[0], "copyActionToolStripMenuItem_Click");
                 ClickOn(myMain, tnActions, "pasteActionToolStripMenuItem_Click");
                 ClickOn(myMain, NodeOf(myMain, myRule), "copyRuleToolStripMenuItem_Click");
-                ClickOn(myMain, NodeOf(myMain, myRuleSet), "pasteRuleToolStripMenuItem_Click");
+                // Paste rule stands in the menu of a rule set node, and is off on the RuleSets node.
+                Assert.False(MenuItemAt(myMain, Tree(myMain).Nodes["KEY_RULESETS"], "pasteRuleToolStripMenuItem").Enabled);
+                MenuItemAt(myMain, NodeOf(myMain, myRuleSet), "pasteRuleToolStripMenuItem").PerformClick();
                 ClickOn(myMain, NodeOf(myMain, myRuleSet), "copyRuleSetToolStripMenuItem_Click");
                 ClickOn(myMain, NodeOf(myMain, myRuleSet), "pasteRuleSetToolStripMenuItem_Click");
 
