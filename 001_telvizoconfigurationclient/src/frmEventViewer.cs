@@ -2201,6 +2201,7 @@ namespace telvizo.configuration.client
             this.cmdFilterEvents.Image = global::telvizo.configuration.client.Properties.Resources.funnel_edit;
             resources.ApplyResources(this.cmdFilterEvents, "cmdFilterEvents");
             this.cmdFilterEvents.Name = "cmdFilterEvents";
+            this.cmdFilterEvents.Click += new System.EventHandler(this.cmdRefresh_Click);
             // 
             // toolStripSeparator1
             // 

@@ -203,8 +203,9 @@ namespace tests
 
             ToolStripListView myTypes = F<ToolStripListView>(myViewer, "lvEventTypes");
             myTypes.Items.Cast<ListViewItem>().Single(i => i.Text == "Warning").Checked = false;
+            // The click on the toolbar takes the focus from the list first.
             Call(myViewer, "lvEventTypes_Leave", myTypes, EventArgs.Empty);
-            F<ToolStripButton>(myViewer, "cmdRefresh").PerformClick();
+            F<ToolStripButton>(myViewer, "cmdFilterEvents").PerformClick();
             WaitIdle(myViewer);
             Assert.Equal(new[] { "ALPHA three", "alpha one" }, Messages(myViewer));
 
